@@ -1,0 +1,77 @@
+using UnityEngine;
+using RALNEVAN.Basics;
+
+namespace RALNEVAN.OneClickWeaponCreator
+{
+    /// <summary>
+    /// Sets camera image filters from the scene configuration once, then keeps Blur on only while
+    /// paused.
+    /// </summary>
+    public class PostProcessHandler : MonoBehaviour
+    {
+        private bool loadConfiguredFilters = true;
+        public static PostProcessHandler Singleton = null;
+
+        void Start()
+        {
+            Singleton = this;
+        }
+
+        private void EnableFilterByName(bool enableYes, string filterName)
+        {
+            // prepare the camera
+            Camera camera = Camera.main;
+            // A camera registered in WeAreTheMainCamera wins over Camera.main.
+            if (WeAreTheMainCamera.RealCamera)
+                camera = WeAreTheMainCamera.RealCamera;
+            if (!camera)
+                return;
+
+            // affect in the current camera in main camera or other
+            if (camera && camera.GetComponent(filterName))
+            {
+                (camera.GetComponent(filterName) as MonoBehaviour).enabled = enableYes;
+            }
+        }
+
+        // Update is called once per frame
+        void Update()
+        {
+
+            // FindObjectOfType runs every frame; filters apply on the first frame a configuration
+            // exists, and Blur follows pause from then on.
+            GenericSceneConfiguration aux = FindObjectOfType(typeof(GenericSceneConfiguration)) as GenericSceneConfiguration;
+            if (aux)
+            {
+
+                if (loadConfiguredFilters)
+                {
+                    loadConfiguredFilters = false;
+                    EnableFilterByName(aux.DOFEnabled, "DepthOfField");
+                    EnableFilterByName(aux.EdgeDetect, "EdgeDetection");
+                    EnableFilterByName(aux.SSAO, "ScreenSpaceAmbientOcclusion");
+                    EnableFilterByName(aux.SepiaTone, "SepiaTone");
+                    EnableFilterByName(aux.FastBloom, "BloomOptimized");
+                    EnableFilterByName(aux.NoiseAndGrain, "NoiseAndGrain");
+                    // GrayScale
+                    EnableFilterByName(aux.GrayScale, "Grayscale");
+                    // Blur(it will be disabled)
+                    EnableFilterByName(true, "Blur");
+                }
+                // Blur active only in pause mode
+                // prepare the camera
+                Camera camera = Camera.main;
+                if (WeAreTheMainCamera.RealCamera)
+                    camera = WeAreTheMainCamera.RealCamera;
+                if (!camera)
+                    return;
+
+                if (camera && camera.GetComponent("Blur"))
+                {
+                    (camera.GetComponent("Blur") as MonoBehaviour).enabled = GenericSceneConfiguration.PAUSE_MODE;
+                }
+
+            }
+        }
+    }
+}
