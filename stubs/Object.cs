@@ -41,6 +41,8 @@ namespace UnityEngine
 		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return name; }
 
+		// A prefab is an object kept under an inactive root, so it neither runs nor is found; its
+		// clone comes out at the scene's root with the prefab's own activeSelf.
 		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, null, null); }
 		public static Object Instantiate(Object original) { return Clone(original, null, null, null); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, position, rotation, null); }
@@ -81,7 +83,7 @@ namespace UnityEngine
 			Dictionary<object, object> map = new Dictionary<object, object>();
 			GameObject clone = CloneObjects(source, map);
 			foreach (KeyValuePair<object, object> pair in new List<KeyValuePair<object, object>>(map))
-				if (pair.Key is Component)
+				if (pair.Key is Component && !(pair.Key is Transform))
 					CopyFields(pair.Key, pair.Value, map);
 			clone.name = source.name + "(Clone)";
 			if (parent) clone.transform.SetParent(parent, false);
