@@ -5,7 +5,7 @@ namespace RALNEVAN.OneClickWeaponCreator
 	/// <summary>
 	/// Shared version string, tool paths and saved file limits.
 	/// </summary>
-	public class BasicDefines {
+	public class BasicDefines : RALNEVAN.Basics.BasicDefines {
 		
 		public static string VERSION="1.1.7.0";//Used to show the actual version in project on the editor top bar and to inform if a newer one is available!
 		

@@ -6,7 +6,7 @@ using RALNEVAN.Generic;
 
 namespace RALNEVAN.OneClickWeaponCreator
 {
-	public class BasicFunctions : MonoBehaviour
+	public class BasicFunctions : RALNEVAN.Basics.BasicFunctions
 	{
 		/// <summary>
 		/// Walks up from t through its parents and returns the first MainCharacter, or null when

@@ -14,12 +14,12 @@ namespace RALNEVAN.OneClickWeaponCreator
 
 		public void IncrementFading()
 		{
-			fading = Mathf.Min(1, fading + speed * Time.unscaledDeltaTime);
+			fading = Mathf.MoveTowards(fading, 1, speed * Time.unscaledDeltaTime);
 		}
 
 		public void DecrementFading()
 		{
-			fading = Mathf.Max(0, fading - speed * Time.unscaledDeltaTime);
+			fading = Mathf.MoveTowards(fading, 0, speed * Time.unscaledDeltaTime);
 		}
 
 		public float GetFading()

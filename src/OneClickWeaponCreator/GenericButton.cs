@@ -42,7 +42,7 @@ namespace RALNEVAN.Generic
 		/// </summary>
 		protected virtual void UpdateExtended()
 		{
-			fading = Mathf.Min(1, fading + fadingSpeed * Time.unscaledDeltaTime);
+			fading = Mathf.MoveTowards(fading, 1, fadingSpeed * Time.unscaledDeltaTime);
 			Fadeable.SetAlpha(graphic, fading);
 		}
 

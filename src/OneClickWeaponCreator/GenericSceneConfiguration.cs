@@ -1,9 +1,9 @@
 using UnityEngine;
 
-namespace RALNEVAN.Generic
+namespace RALNEVAN.OneClickWeaponCreator
 {
 	/// <summary>
-	/// The scene's settings: pause and difficulty for every script, night lighting and the camera
+	/// (In this namespace, as SceneConnector and MainHUD name no other.) The scene's settings: pause and difficulty for every script, night lighting and the camera
 	/// filters PostProcessHandler turns on.
 	/// </summary>
 	public class GenericSceneConfiguration : MonoBehaviour

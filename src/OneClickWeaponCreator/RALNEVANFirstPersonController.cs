@@ -52,8 +52,7 @@ namespace RALNEVAN.Characters.FirstPerson
 		void Awake()
 		{
 			characterController = GetComponent<CharacterController>();
-			// An AI's camera is hidden, so the search takes inactive children too.
-			characterCamera = GetComponentInChildren<Camera>(true);
+			characterCamera = GetComponentInChildren<Camera>();
 			baseFov = characterCamera.fieldOfView;
 			RestartRotations();
 		}
@@ -102,7 +101,8 @@ namespace RALNEVAN.Characters.FirstPerson
 				jump = RALNEVANCrossPlatformInputManager.GetButton("Jump");
 			}
 
-			lastMovementVector = Vector2.ClampMagnitude(move, 1);
+			Vector3 input = move;
+			lastMovementVector = (input.magnitude > 1) ? input.normalized : input;
 			mouseLook.LookRotation(transform, characterCamera.transform, look);
 
 			if (characterController.isGrounded)
