@@ -224,8 +224,9 @@ namespace UnityEngine
 
 	public static partial class Application
 	{
-		/// <summary>Where saved data goes; the host may point it elsewhere.</summary>
-		public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "unity-stand-in");
+		/// <summary>Where saved data goes: beside the running program, so each program (the example,
+		/// the tests) and each checkout keeps its own.</summary>
+		public static string persistentDataPath = Path.Combine(System.AppContext.BaseDirectory, "persistentData");
 	}
 
 	/// <summary>Values kept in memory, read from and written (by Save) to a file under
