@@ -3,8 +3,9 @@ using UnityEngine;
 namespace RALNEVAN.OneClickWeaponCreator
 {
 	/// <summary>
-	/// (In this namespace, as SceneConnector and MainHUD name no other.) The scene's settings: pause and difficulty for every script, night lighting and the camera
-	/// filters PostProcessHandler turns on.
+	/// The scene's settings: pause and difficulty for every script, night lighting and the camera
+	/// filters PostProcessHandler turns on. It lives in this namespace, the only one SceneConnector,
+	/// MainHUD and PostProcessHandler all see.
 	/// </summary>
 	public class GenericSceneConfiguration : MonoBehaviour
 	{
