@@ -454,7 +454,7 @@ namespace RALNEVAN.FTS
 											}
 										} else {
 											isRoadObject = true;
-											if (raycastHit.transform.GetParentTrafficGenericVehicle ()) {
+											if (BasicFunctions.GetParentTrafficGenericVehicle (raycastHit.transform)) {
 												isRoadObject = false;
 											}
 										}
