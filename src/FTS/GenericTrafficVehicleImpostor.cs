@@ -15,8 +15,9 @@ namespace RALNEVAN.FTS
 
 		void Awake()
 		{
-			// The real car is hidden, so inactive children are searched too.
-			CarController = BasicFunctions.GetParentTrafficGenericVehicle(transform).GetComponentInChildren<RALNEVAN.OneClickCarCreator.CarController>(true);
+			// The vehicle's "Real" child holds it, as CarTrafficVehicle expects.
+			Transform vehicle = BasicFunctions.GetParentTrafficGenericVehicle(transform).transform;
+			CarController = RALNEVAN.Basics.BasicFunctions.GetTransformInChildsByName(vehicle,"Real").GetComponent<RALNEVAN.OneClickCarCreator.CarController>();
 		}
 	}
 }

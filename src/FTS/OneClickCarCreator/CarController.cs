@@ -27,11 +27,12 @@ namespace RALNEVAN.OneClickCarCreator
 		void Update()
 		{
 			if( target == null ) return;
-			Vector3 direction = target.position - transform.position;
-			direction.y = 0.0f;
-			if( direction == Vector3.zero ) return;
-			transform.rotation = Quaternion.LookRotation(direction);
-			transform.position += Vector3.ClampMagnitude(direction,speed*Time.deltaTime);
+			// The car keeps its own height: it drives along the ground.
+			Vector3 destination = target.position;
+			destination.y = transform.position.y;
+			if( destination == transform.position ) return;
+			transform.rotation = Quaternion.LookRotation(destination-transform.position);
+			transform.position = Vector3.MoveTowards(transform.position,destination,speed*Time.deltaTime);
 		}
 	}
 }
