@@ -1,0 +1,38 @@
+using UnityEngine;
+
+namespace RALNEVAN.OneClickCarCreator
+{
+	/// <summary>
+	/// A car that drives itself to a target: each frame it turns to it and moves on toward it
+	/// along the ground, at speed.
+	/// </summary>
+	public class CarController : MonoBehaviour
+	{
+		/// <summary>
+		/// Units per second.
+		/// </summary>
+		public float speed = 8.0f;
+
+		Transform target;
+
+		/// <summary>
+		/// The car drives to t from now on, so a given target also enables it.
+		/// </summary>
+		public void SetTarget( Transform t )
+		{
+			target = t;
+			enabled = true;
+		}
+
+		void Update()
+		{
+			if( target == null ) return;
+			// The car keeps its own height: it drives along the ground.
+			Vector3 destination = target.position;
+			destination.y = transform.position.y;
+			if( destination == transform.position ) return;
+			transform.rotation = Quaternion.LookRotation(destination-transform.position);
+			transform.position = Vector3.MoveTowards(transform.position,destination,speed*Time.deltaTime);
+		}
+	}
+}
