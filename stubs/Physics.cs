@@ -155,6 +155,7 @@ namespace UnityEngine
 		/// OnCollisionEnter for a pair of solid colliders that starts to touch.</summary>
 		internal static void Step()
 		{
+			WheelCollider.Step();
 			List<Collider> cols = Colliders();
 			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
 			for (int i = 0; i < cols.Count; i++)
