@@ -18,7 +18,9 @@ public class MotorbikeScene : ExampleScene
 
 		GameObject bike = new GameObject("Motorbike");
 		bike.SetActive(false);
-		bike.AddComponent<Rigidbody>().mass = 250;
+		Rigidbody rigidbody = bike.AddComponent<Rigidbody>();
+		rigidbody.mass = 250;
+		rigidbody.drag = 0.05f;
 		Sound(bike, "Engine", true);
 		MotorbikeController controller = bike.AddComponent<MotorbikeController>();
 		BoxCollider body = bike.AddComponent<BoxCollider>();

@@ -13,6 +13,7 @@ namespace UnityEngine
 	{
 		public Vector3 velocity;
 		public Vector3 centerOfMass;
+		public float drag;
 		public float angularDrag;
 		public RigidbodyConstraints constraints;
 		internal Vector3 force;
@@ -92,7 +93,8 @@ namespace UnityEngine
 			foreach (KeyValuePair<Rigidbody, List<WheelCollider>> b in grounded)
 			{
 				// Each wheel pushes with its torque over its radius, and its inertia adds m/2 to
-				// the mass moved; brakes slow the body down to a stop, never past it.
+				// the mass moved; brakes slow the body down to a stop, never past it; drag slows
+				// it by its share each second.
 				Rigidbody body = b.Key;
 				Vector3 forward = body.transform.forward;
 				float moved = body.mass, push = Vector3.Dot(body.force, forward), brake = 0;
@@ -102,7 +104,7 @@ namespace UnityEngine
 					push += w.motorTorque / w.radius;
 					brake += w.brakeTorque / w.radius;
 				}
-				float speed = Brake(Vector3.Dot(body.velocity, forward) + push / moved * dt, brake / moved * dt);
+				float speed = Brake(Vector3.Dot(body.velocity, forward) + push / moved * dt, brake / moved * dt) / (1 + body.drag * dt);
 				body.velocity = forward * speed;
 				body.transform.position += body.velocity * dt;
 				foreach (WheelCollider w in b.Value) w.rpm = speed / w.radius * ToRPM;

@@ -20,9 +20,8 @@ namespace RALNEVAN.OneClickMotorbikeCreator
 		/// <summary>
 		/// Engine performance table: the torque factor for each gearToEnginePerformanceHashStep
 		/// RPM, from 0 up to the engine limit (6000 RPM). Weak near idle, so the light brake
-		/// holds a bike at rest, strongest in the middle, and none from 500 under the limit, where
-		/// the limiter puts the engine, so the top gear has a top speed.
+		/// holds a bike at rest, strongest in the middle, falling toward the limit.
 		/// </summary>
-		public static float[] gearToEnginePerformanceHash={.1f,.3f,.5f,.65f,.8f,.9f,1,1,.9f,.7f,.4f,0,0};
+		public static float[] gearToEnginePerformanceHash={.1f,.3f,.5f,.65f,.8f,.9f,1,1,.95f,.85f,.7f,.5f,.3f};
 	}
 }
