@@ -1,7 +1,8 @@
 // The `motorbike` scene: a ground box and a bike as MotorbikeController expects it (Rigidbody,
 // body box and engine AudioSource on the root, MainBody with the handlebar, the bikeFrontal and
-// bikeBack axles with their wheels and the wheels' colliders, blank sounds). `Crash` held on a
-// frame switches the bike's CrashState, as a level's script would.
+// bikeBack axles with their wheels and the wheels' colliders, blank sounds), and an on-screen
+// joystick at the lower left. `Crash` held on a frame switches the bike's CrashState, as a
+// level's script would.
 using System.Globalization;
 using RALNEVAN.OneClickMotorbikeCreator;
 using UnityEngine;
@@ -15,6 +16,12 @@ public class MotorbikeScene : ExampleScene
 		GameObject ground = new GameObject("Ground");
 		ground.transform.position = new Vector3(0, -0.5f, 0);
 		ground.AddComponent<BoxCollider>().size = new Vector3(20, 1, 4000);
+
+		// The on-screen joystick: its area is its position and scale as fractions of the screen.
+		GameObject joystick = new GameObject("Joystick");
+		joystick.transform.position = new Vector3(0.15f, 0.2f, 0);
+		joystick.transform.localScale = new Vector3(0.2f, 0.3f, 1);
+		joystick.AddComponent<RALNEVAN.SpecialInput.RALNEVANNewJoystick>();
 
 		GameObject bike = new GameObject("Motorbike");
 		bike.SetActive(false);

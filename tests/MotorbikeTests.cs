@@ -62,7 +62,7 @@ public class MotorbikeTests
 	}
 
 	[Fact]
-	public void Steering_TurnsTheFrontWheelLessAsSpeedGrows_AndTheHandlebarFollows()
+	public void Steering_KeysOrJoystickTurnTheFrontWheel_LessAsSpeedGrows_TheHandlebarFollows()
 	{
 		Build();
 		Ride(1, "Left");
@@ -71,6 +71,9 @@ public class MotorbikeTests
 		Assert.Equal(0, back.steerAngle);
 		Ride(1, "Left");
 		Assert.Equal(-30, Mathf.DeltaAngle(0, bike.bikeSteer.localEulerAngles.y), 3);
+		Input.SetFrame(new string[0], new Dictionary<string, float>(), Vector3.zero, new[] { new Touch { position = new Vector2(300, 144) } });
+		Host.Frame(1f / 60f);
+		Assert.Equal(30, front.steerAngle);
 
 		RideUntil(() => bike.Speed > 60, "Accel", "Right");
 		Assert.Equal(30 / (bike.Speed / 30), front.steerAngle, 3);
