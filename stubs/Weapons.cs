@@ -149,42 +149,6 @@ namespace UnityEngine
 
 	public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely }
 
-	public partial struct AnimatorStateInfo
-	{
-		internal string name;
-		/// <summary>Loops done, with the fraction of the current one (states last one second here).</summary>
-		public float normalizedTime;
-		public bool IsName(string n) { return name == n; }
-	}
-
-	/// <summary>Plays a named state per layer; fades are done at once.</summary>
-	public partial class Animator : Behaviour
-	{
-		public bool applyRootMotion = true;
-		public float speed = 1;
-		public AnimatorCullingMode cullingMode;
-		Dictionary<int, AnimatorStateInfo> layers = new Dictionary<int, AnimatorStateInfo>();
-		Dictionary<int, float> starts = new Dictionary<int, float>();
-
-		/// <summary>A state already playing on the layer goes on.</summary>
-		public void Play(string stateName, int layer)
-		{
-			if (layers.TryGetValue(layer, out AnimatorStateInfo s) && s.name == stateName) return;
-			layers[layer] = new AnimatorStateInfo { name = stateName };
-			starts[layer] = Time.time;
-		}
-
-		public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime) { Play(stateName, layer); }
-		public bool IsInTransition(int layer) { return false; }
-
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
-		{
-			if (!layers.TryGetValue(layer, out AnimatorStateInfo s)) return s;
-			s.normalizedTime = (Time.time - starts[layer]) * speed;
-			return s;
-		}
-	}
-
 	public partial class NavMeshAgent : Behaviour
 	{
 		public float stoppingDistance;

@@ -1341,7 +1341,7 @@ namespace RALNEVAN.OneClickWeaponCreator
 					{
 						// Lethal damage is sent through ReceiveAttack, so the 0.5 second hit
 						// cooldown and the dead-state check still apply.
-						Singleton.ReceiveAttack (100000, "UpdateProtections");
+						ReceiveAttack (100000, "UpdateProtections");
 					}
 					notGroundedCounter = 0;
 				}
