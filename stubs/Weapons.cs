@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's parts the first-person weapon pack calls, plainly: character
-// controller, lights, legacy animation, animator, navigation agent, cursor, gyroscope, gravity,
+// controller, lights, legacy animation, navigation agent, cursor, gyroscope, gravity,
 // player preferences. Nothing is drawn or simulated beyond what is said. Not the engine's code.
 using System.Collections.Generic;
 using System.Globalization;
