@@ -60,7 +60,8 @@ namespace UnityEngine
 			Time.time = Time.timeSinceLevelLoad = Time.deltaTimeValue = 0;
 			Time.timeScale = 1;
 			Time.fixedDeltaTime = 0.02f;
-			Time.frameCount = 0;
+			// Time.frameCount goes on: scripts' statics outlive a reset, and a frame number seen
+			// before it must not come again.
 			Input.SetFrame(new string[0], new Dictionary<string, float>(), Vector3.zero);
 			Input.SetFrame(new string[0], new Dictionary<string, float>(), Vector3.zero);
 			Debug.Messages.Clear();
@@ -193,7 +194,8 @@ namespace UnityEngine
 		public static bool GetButtonUp(string n) { return !held.Contains(n) && before.Contains(n); }
 		public static float GetAxis(string n) { return axes.TryGetValue(n, out float v) ? v : 0; }
 		public static float GetAxisRaw(string n) { return GetAxis(n); }
-		public static bool GetMouseButton(int i) { return GetKey(KeyCode.Mouse0 + i); }
+		// A touch holds the left button too, as the engine simulates the mouse with touches.
+		public static bool GetMouseButton(int i) { return GetKey(KeyCode.Mouse0 + i) || (i == 0 && touchList.Count > 0); }
 		public static bool GetMouseButtonDown(int i) { return GetKeyDown(KeyCode.Mouse0 + i); }
 		public static bool GetMouseButtonUp(int i) { return GetKeyUp(KeyCode.Mouse0 + i); }
 		public static int touchCount { get { return touchList.Count; } }
