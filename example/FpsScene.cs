@@ -14,6 +14,7 @@ using RALNEVAN.OneClickWeaponCreator;
 public class FpsScene : ExampleScene
 {
 	public override string Name { get { return "fps"; } }
+	public override int BuildIndex { get { return 2; } }
 
 	public static MainCharacter Hero, Dummy;
 	public static GameObject Prefabs;
@@ -34,7 +35,6 @@ public class FpsScene : ExampleScene
 		DecalHandler decals = new GameObject("DecalHandler").AddComponent<DecalHandler>();
 		decals.bulletDecal = Child(Prefabs.transform, "BulletDecal");
 		decals.maxDecals = 20;
-		message = BuildHud().gameObject.AddComponent<SeenMessage>();
 		new GameObject("LevelEvents", typeof(LevelEvents));
 		Hero = BuildHero("Hero", new Vector3(0, 1, 0), false, Weapons());
 		Dummy = BuildHero("Dummy", new Vector3(0, 1, 10), true, Weapons());
@@ -42,6 +42,7 @@ public class FpsScene : ExampleScene
 		DecalAndParticleType flesh = Dummy.gameObject.AddComponent<DecalAndParticleType>();
 		flesh.decalType = DecalAndParticleType.DecalType.noDecals;
 		flesh.particleType = DecalAndParticleType.ParticleType.blood;
+		message = HudPrefab.Build(Hero).gameObject.AddComponent<SeenMessage>();
 	}
 
 	public static GameObject Box(string name, Vector3 position, Vector3 size)
@@ -200,7 +201,7 @@ public class FpsScene : ExampleScene
 			F(Mathf.DeltaAngle(0, eye.localEulerAngles.x)) + "," + F(Mathf.DeltaAngle(0, eye.localEulerAngles.z)) + ")" +
 			" | dummy=" + F(Dummy.GetLife()) + " marks=" + Count("Wall", "BulletDecall") + "," + Count("Ground", "BulletDecall") +
 			" sparks=" + Count("_PARTICLES", "Spark(Clone)") + " blood=" + Count("_PARTICLES", "Blood(Clone)") +
-			Flying("Grenade") + Flying("Misil") + (GameObject.Find("Explosion(Clone)") ? " BOOM" : "") + (shown != "" ? " msg=\"" + shown + "\"" : "");
+			Flying("Grenade") + Flying("Misil") + (GameObject.Find("Explosion(Clone)") ? " BOOM" : "") + (shown != "" ? " msg=\"" + shown + "\"" : "") + HudPrefab.Report();
 	}
 
 	public static Transform Part(MainCharacter character, string name) { return RALNEVAN.Basics.BasicFunctions.GetTransformInChildsByName(character.transform, name); }

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using RALNEVAN.Characters.FirstPerson;
 using RALNEVAN.Generic;
@@ -12,20 +11,21 @@ using Xunit;
 
 // The HUD, menus, buttons, scene loading and hit effects of the weapon pack, as the `loader`,
 // `menu` and `fps` scenes join them.
-public class HudTests
+public class HudTests : System.IDisposable
 {
 	const string RemoveAds = "RemoveAds Spider Hero Real Gangsters Crime 3D";
 
 	static void Start(string scene)
 	{
 		Host.Reset();
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "hud-tests");
 		GenericSceneConfiguration.PAUSE_MODE = false;
 		GenericSceneConfiguration.DIFFICULTY_MODE = GenericSceneConfiguration.Difficulty.easy;
 		ExampleScene.RegisterAll();
 		Host.Load(scene);
 		Run(2);
 	}
+
+	public void Dispose() { GenericSceneConfiguration.PAUSE_MODE = false; }
 
 	/// <summary>n frames holding what a line of the example's input names.</summary>
 	static void Run(int n, string words = "")
@@ -117,7 +117,7 @@ public class HudTests
 		Start("fps");
 		Slider x = Hud("XSensitibitySlider").GetComponent<Slider>();
 		Assert.Equal(RALNEVANFirstPersonController.XSENSITIBITY, x.value);
-		float moved = x.value + 1.5f;
+		float moved = x.value == 3 ? 4 : 3;
 		x.value = moved;
 		Run(1);
 		Assert.Equal(moved, RALNEVANFirstPersonController.XSENSITIBITY);
