@@ -118,8 +118,7 @@ public static class HudPrefab
 		Transform icon = Find("ScoreIcon");
 		return " | HUD" + Lit("BasicMessage") + Lit("SecondaryMessage") + Lit("MissionDescriptionText") + Lit("MissionMinimalInformationText") +
 			Lit("MisisionSpecificInformationText") + Lit("ScoreText") + " icon=" + F(icon.localScale.x) + "@" + F(icon.GetComponent<Image>().color.a) +
-			(Find("MainCrosshair").gameObject.activeSelf ? " crosshair" : "") + " bt=" + F(Find("BulletTimeIdentifier").GetComponent<Fadeable>().fading) +
-			" stroke=" + F(Find("StrokeBG").GetComponent<Fadeable>().fading) + (GenericSceneConfiguration.PAUSE_MODE ? " PAUSED" : "") +
+			(Find("MainCrosshair").gameObject.activeSelf ? " crosshair" : "") + " stroke=" + F(Find("StrokeBG").GetComponent<Fadeable>().fading) + (GenericSceneConfiguration.PAUSE_MODE ? " PAUSED" : "") +
 			(Find("OptionsMenu").gameObject.activeSelf ? " OPTIONS" : "") + " sens=" + F(RALNEVANFirstPersonController.XSENSITIBITY) + "/" + F(RALNEVANFirstPersonController.YSENSITIBITY) +
 			" filters=" + string.Join(",", filters.Where(f => ((Behaviour)camera.GetComponent(f)).enabled).Select(f => f.Name)) +
 			" diff=x" + BasicFunctions.GetDifficultyMultiplier() + " lure=" + (lure == BasicDefines.TOO_FAR_POSITION ? "none" : F(lure)) + LoaderScene.Connector();
