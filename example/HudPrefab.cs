@@ -1,8 +1,9 @@
 // A level's HUD prefab of the weapon pack, built in code: every part MainHUD finds by name (texts,
 // faded backgrounds, crosshair, bullet-time mark, mission and score parts, the options menu with its
 // sliders and buttons), the on-screen buttons named after the input buttons, the ads object and
-// PostProcessHandler; the image filters on the hero's camera; the level's lure with DecoyHandler.
-// Report() prints what the screen shows.
+// PostProcessHandler; the image filters on the hero's camera. What this adds to the level: the hero
+// reloads the level after death, the level asks for Grayscale, its ground is a ground surface (no
+// particles), a lure with DecoyHandler. Report() prints what the screen shows.
 using System;
 using System.Linq;
 using UnityEngine;
