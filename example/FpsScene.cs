@@ -128,24 +128,6 @@ public class FpsScene : ExampleScene
 		return character;
 	}
 
-	/// <summary>The HUD with the parts MainHUD finds by name: texts, faded backgrounds, crosshair,
-	/// options menu, button groups and sensitivity sliders.</summary>
-	public static MainHUD BuildHud()
-	{
-		GameObject hud = new GameObject("MainHUD");
-		Child(hud.transform, "MainCrosshair", typeof(Image), typeof(GenericCrosshair));
-		foreach (string bg in new[] { "StrokeBG", "WaveBG", "BlackBG", "BulletTimeIdentifier" })
-			Child(hud.transform, bg, typeof(Image), typeof(Fadeable));
-		foreach (string text in new[] { "LifeText", "BulletText", "BasicMessage", "SecondaryMessage" })
-			Child(hud.transform, text, typeof(Text));
-		GameObject menu = Child(hud.transform, "OptionsMenu", typeof(Canvas));
-		Child(menu.transform, "XSensitibitySlider", typeof(Slider));
-		Child(menu.transform, "YSensitibitySlider", typeof(Slider));
-		foreach (string buttons in new[] { "PlayerButtons", "CarButtons", "AirButtons" })
-			Child(hud.transform, buttons);
-		return hud.AddComponent<MainHUD>();
-	}
-
 	/// <summary>Keeps the last message the HUD showed, until the next report reads it.</summary>
 	public class SeenMessage : MonoBehaviour
 	{

@@ -10,14 +10,28 @@ using Xunit;
 
 public class BasicsTests
 {
-	public static void Frames(int n) { for (int i = 0; i < n; i++) Host.Frame(1f / 60f); }
+	/// <summary>Runs frames of 1/60 s holding what a line of the example's input names.</summary>
+	public static void Run(int frames, params string[] held)
+	{
+		for (int i = 0; i < frames; i++)
+		{
+			ExampleScene.SetInput(held);
+			Host.Frame(1f / 60f);
+		}
+	}
+
+	public static void Press(string name)
+	{
+		Run(1, name);
+		Run(1);
+	}
 
 	[Fact]
 	public void LowpolyScene_RotatesAndScalesTheRagdollOnce()
 	{
 		Host.Reset();
 		new LowpolyScene().Build();
-		Frames(60);
+		Run(60);
 		Assert.Equal(90, GameObject.Find("Character").transform.eulerAngles.y, 2);
 		Assert.Equal(45, GameObject.Find("CitySign").transform.eulerAngles.z, 2);
 		Assert.Equal(12, GameObject.Find("Ragdoll").GetComponent<Rigidbody>().mass);

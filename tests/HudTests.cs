@@ -28,14 +28,7 @@ public class HudTests : System.IDisposable
 	public void Dispose() { GenericSceneConfiguration.PAUSE_MODE = false; }
 
 	/// <summary>n frames holding what a line of the example's input names.</summary>
-	static void Run(int n, string words = "")
-	{
-		for (int i = 0; i < n; i++)
-		{
-			ExampleScene.SetInput(words.Split(' ').Where(w => w != ""));
-			Host.Frame(1f / 60f);
-		}
-	}
+	static void Run(int n, string words = "") { BasicsTests.Run(n, words.Split(' ', System.StringSplitOptions.RemoveEmptyEntries)); }
 
 	static GameObject Hud(string name) { return BasicFunctions.GetTransformInChildsByName(MainHUD.Singleton.transform, name).gameObject; }
 	static Text Text(string name) { return Hud(name).GetComponent<Text>(); }

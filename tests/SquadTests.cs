@@ -2,6 +2,7 @@ using RALNEVAN.Generic;
 using RALNEVAN.OneClickWeaponCreator;
 using UnityEngine;
 using Xunit;
+using static BasicsTests;
 
 // The `squad` scene's jobs, through MainCharacter and MainCharactersHandler as the scene joins them:
 // HeroTP (third person, active) and HeroFP (hidden) at (0,1,0), the Enemy at (0,1,20) facing them,
@@ -18,21 +19,6 @@ public class SquadTests
 	{
 		Host.Reset();
 		new SquadScene().Build();
-		Run(1);
-	}
-
-	static void Run(int frames, params string[] held)
-	{
-		for (int i = 0; i < frames; i++)
-		{
-			ExampleScene.SetInput(held);
-			Host.Frame(1f / 60f);
-		}
-	}
-
-	static void Press(string name)
-	{
-		Run(1, name);
 		Run(1);
 	}
 

@@ -6,6 +6,7 @@ using RALNEVAN.Generic;
 using UnityEngine;
 using UnityEngine.Rendering;
 using Xunit;
+using static BasicsTests;
 
 public class TrafficTests
 {
@@ -16,14 +17,13 @@ public class TrafficTests
 		Host.Reset();
 		scene = new TrafficScene();
 		scene.Build();
-		Frames(frames);
+		Run(frames);
 		return Cars();
 	}
 
-	static void Frames(int n) { BasicsTests.Frames(n); }
 	static List<CarTrafficVehicle> Cars() { return TrafficVehicleHandler.Singleton.genericObjectList.OfType<CarTrafficVehicle>().ToList(); }
 	static void Near(Vector3 a, Vector3 b, float d = 0.05f) { Assert.True(Vector3.Distance(a, b) < d, a + " vs " + b); }
-	static void Walk(float v, int frames) { ExampleScene.SetInput(new[] { "Vertical=" + v }); Frames(frames); ExampleScene.SetInput(new string[0]); }
+	static void Walk(float v, int frames) { Run(frames, "Vertical=" + v); }
 	static float Wheel(CarTrafficVehicle car) { return car.GetComponentInChildren<CarTrafficVehicleWheelsRotator>().transform.localEulerAngles.x; }
 	static ComplexTrafficLight Light(string name) { return GameObject.Find(name).GetComponent<ComplexTrafficLight>(); }
 
@@ -34,9 +34,9 @@ public class TrafficTests
 		// Four slots a quarter of the loop apart, the square's corners, 1.5 below the spline.
 		Near(new Vector3(-20, 0, -20), cars[0].transform.position);
 		Near(new Vector3(20, 0, 20), cars[2].transform.position);
-		Frames(59);
+		Run(59);
 		Assert.InRange(cars[3].actualImpostorSpeed, 1, 7);
-		Frames(60);
+		Run(60);
 		// impostorMaxSpeed 1 times 50 times splineStepMultiplier 6 / 40, once eased in.
 		Assert.Equal(7.5f, cars[3].actualImpostorSpeed, 3);
 		Near(cars[3].moveDirection, cars[3].transform.forward, 0.01f);
@@ -53,19 +53,19 @@ public class TrafficTests
 	{
 		List<CarTrafficVehicle> cars = Scene(60);
 		Walk(1, 60);
-		Frames(60);
+		Run(60);
 		// The player stands on the south lane, LightB is red for its first 6 s.
 		Assert.False(cars[0].CanBeMovedBySpline);
 		Assert.Equal(0, cars[0].actualImpostorSpeed);
 		float wheel = Wheel(cars[0]);
-		Frames(60);
+		Run(60);
 		Assert.Equal(wheel, Wheel(cars[0]));
 		Assert.Equal(0, cars[2].actualImpostorSpeed);
 		Walk(-1, 30);
-		Frames(60);
+		Run(60);
 		Assert.True(cars[0].actualImpostorSpeed > 0);
 		Assert.NotEqual(wheel, Wheel(cars[0]));
-		Frames(120);
+		Run(120);
 		Assert.True(cars[2].actualImpostorSpeed > 0);
 	}
 
@@ -76,7 +76,7 @@ public class TrafficTests
 		CarTrafficVehicle car = cars[0];
 		Collider obstacle = Marker<GenericObstacleBase>();
 		Assert.False(Stops(car, obstacle));
-		Frames(61);
+		Run(61);
 		Assert.True(Stops(car, obstacle));
 		Assert.True(Stops(car, Marker<RALNEVANFirstPersonController>()));
 		Assert.False(Stops(car, Marker<NonStopZone>()));
@@ -96,9 +96,9 @@ public class TrafficTests
 		TrafficVehicleHandler.Singleton.vehiclePriorityByAngle = false;
 		Assert.True(Stops(car, other));
 		// It waits timeBeforeContinueInTheSpline, 1 s, after the last touch.
-		Frames(59);
+		Run(59);
 		Assert.False(car.CanBeMovedBySpline);
-		Frames(2);
+		Run(2);
 		Assert.True(car.CanBeMovedBySpline);
 	}
 
@@ -126,7 +126,7 @@ public class TrafficTests
 		Assert.True(cars[1].GetRealActive());
 		Assert.False(cars[1].transform.Find("Impostor").gameObject.activeSelf);
 		Vector3 left = cars[1].transform.position;
-		Frames(60);
+		Run(60);
 		// From the nearest point (20, 0) on toward the next, (20, 20); the impostor stays put.
 		Near(new Vector3(20, 0, 11), real.position, 1);
 		Near(Vector3.forward, real.forward);
@@ -134,7 +134,7 @@ public class TrafficTests
 
 		Scene(0);
 		GameObject.Find("Path").GetComponent<TrafficVehiclePath>().TrafficVehiclePrefabList[0].makeItRealAllowed = false;
-		Frames(300);
+		Run(300);
 		CarTrafficVehicle car = Cars()[1];
 		Transform body = RALNEVAN.Basics.BasicFunctions.GetTransformInChildsByName(car.transform, "CarBody");
 		Assert.False(car.GetRealActive());
@@ -143,7 +143,7 @@ public class TrafficTests
 		Assert.False(body.GetComponent<Rigidbody>().isKinematic);
 		Assert.Equal(4, body.GetComponent<Rigidbody>().mass);
 		Vector3 at = car.transform.position;
-		Frames(60);
+		Run(60);
 		Assert.Equal(at, car.transform.position);
 	}
 
@@ -156,15 +156,15 @@ public class TrafficTests
 		Assert.Equal(new[] { 6f, 6f, 2f }, new[] { a.timeInGreen, a.timeInRed, a.timeInOrange });
 		Shows(a, 0, 1, 0, "5s");
 		Shows(b, 1, 0, 0, "5s");
-		Frames(250);
+		Run(250);
 		Shows(a, 1, 0.5f, 0, "1s");
 		Assert.True(a.GetRed());
-		Frames(119);
+		Run(119);
 		Shows(a, 1, 0, 0, "5s");
 		Shows(b, 0, 1, 0, "5s");
 		// Orange is kept at least 1 s shorter than green.
 		a.timeInOrange = 9;
-		Frames(360);
+		Run(360);
 		Assert.Equal(5, a.timeInOrange);
 	}
 
@@ -233,7 +233,7 @@ public class TrafficTests
 		path.pathVehicledensity = 2;
 		set(path);
 		path.gameObject.SetActive(true);
-		Frames(1);
+		Run(1);
 		return path;
 	}
 
@@ -247,14 +247,14 @@ public class TrafficTests
 		Transform points = GameObject.Find("Path_StepSpline").transform;
 		Assert.Equal(40, points.childCount);
 		Near(new Vector3(-16, 1.5f, -20), points.GetChild(0).position);
-		Frames(180);
+		Run(180);
 		Assert.Equal(10, Cars()[0].actualImpostorSpeed, 3);
 
 		// The curve sampled each 1/100 of its length, a point per whole-unit cell.
 		Lone(Square, true, p => { p.useStepSplinePoints = true; p.showDebugStepPoints = true; });
 		int count = GameObject.Find("Path_StepSpline").transform.childCount;
 		Assert.InRange(count, 90, 101);
-		Frames(180);
+		Run(180);
 		Assert.Equal(50f * count / 200, Cars()[0].actualImpostorSpeed, 3);
 
 		// Open: the walk starts where the reverse neighbours are farthest apart, the second
@@ -263,7 +263,7 @@ public class TrafficTests
 		List<CarTrafficVehicle> cars = Cars();
 		Near(new Vector3(20, 0, 0), cars[0].transform.position, 0.5f);
 		Near(new Vector3(30, 0, 0), cars[1].transform.position, 0.5f);
-		Frames(180);
+		Run(180);
 		Assert.InRange(cars[1].transform.position.x, 20, 30);
 
 		// The pivot goes to the points' centroid, the points staying; a rebuild keeps the slots.
@@ -272,7 +272,7 @@ public class TrafficTests
 		path.CalculateCentroid();
 		Near(new Vector3(5, 1.5f, 5), path.transform.position);
 		Near(corner, path.transform.GetChild(0).position);
-		Frames(60);
+		Run(60);
 		Vector3 at = Cars()[0].transform.position;
 		path.CreatePathSpline(false);
 		Near(at, Cars()[0].transform.position, 0.5f);

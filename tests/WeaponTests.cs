@@ -5,6 +5,7 @@ using RALNEVAN.OneClickWeaponCreator;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static BasicsTests;
 
 // The `fps` scene's jobs, through MainCharacter as the scene joins it: hero at (0,1,0) facing the
 // dummy 10 units ahead, a wall behind it; weapons 0 rifle, 1 grenade launcher, 2 bazooka.
@@ -23,21 +24,6 @@ public class WeaponTests
 	{
 		Host.Reset();
 		new FpsScene().Build();
-		Run(1);
-	}
-
-	static void Run(int frames, params string[] held)
-	{
-		for (int i = 0; i < frames; i++)
-		{
-			ExampleScene.SetInput(held);
-			Host.Frame(1f / 60f);
-		}
-	}
-
-	static void Press(string name)
-	{
-		Run(1, name);
 		Run(1);
 	}
 
