@@ -190,6 +190,7 @@ public class WeaponTests
 		Run(60, "Vertical=1");
 		Assert.Equal(100, Hero.GetLife());
 		Assert.Equal(0, Eye.transform.localEulerAngles.z, 2);
+		Assert.Equal(0.6f, Eye.transform.localPosition.y, 3);
 		Assert.True(Hero.transform.position.z > 2);
 		Hero.ReposionatePlayerToBase("test");
 		Near(Vector3.up, Hero.transform.position);

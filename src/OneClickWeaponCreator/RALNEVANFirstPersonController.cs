@@ -31,6 +31,7 @@ namespace RALNEVAN.Characters.FirstPerson
 		MouseLook mouseLook = new MouseLook();
 		CharacterController characterController;
 		Camera characterCamera;
+		Vector3 cameraStandingPosition;
 		float baseFov;
 		float verticalSpeed;
 		bool jumping;
@@ -54,6 +55,7 @@ namespace RALNEVAN.Characters.FirstPerson
 			characterController = GetComponent<CharacterController>();
 			characterCamera = GetComponentInChildren<Camera>();
 			baseFov = characterCamera.fieldOfView;
+			cameraStandingPosition = characterCamera.transform.localPosition;
 			RestartRotations();
 		}
 
@@ -104,6 +106,8 @@ namespace RALNEVAN.Characters.FirstPerson
 			Vector3 input = move;
 			lastMovementVector = (input.magnitude > 1) ? input.normalized : input;
 			mouseLook.LookRotation(transform, characterCamera.transform, look);
+			// While alive the camera stands at its height; death drops it while this is disabled.
+			characterCamera.transform.localPosition = cameraStandingPosition;
 
 			if (characterController.isGrounded)
 			{
