@@ -140,6 +140,13 @@ public class HudTests : System.IDisposable
 		Run(3, "touch=1152,648");
 		Run(20);
 		Assert.True(GenericSceneConfiguration.PAUSE_MODE);
+		// While paused, a click beside the faded-in menu leaves Continue working.
+		Run(10);
+		Run(2, "Mouse0 mouse=100,100");
+		Run(20);
+		Run(20, "Mouse0 mouse=640,432");
+		Run(20);
+		Assert.False(GenericSceneConfiguration.PAUSE_MODE);
 
 		Start("menu");
 		Run(20);

@@ -136,7 +136,7 @@ namespace RALNEVAN.OneClickWeaponCreator
 				}
 			}
 			// The cooldown counts down and stops at zero.
-			counterBetweenPressions-=Time.deltaTime;
+			counterBetweenPressions-=Time.unscaledDeltaTime;
 			if(counterBetweenPressions<=0)
 			{
 				counterBetweenPressions=0;
