@@ -182,8 +182,9 @@ namespace UnityEngine
 			before = held;
 			held = new HashSet<string>(names);
 			axes = new Dictionary<string, float>(axisValues);
-			mousePosition = mouse;
 			touchList = touches == null ? new List<Touch>() : new List<Touch>(touches);
+			// The engine's simulated mouse moves to the first touch while one is held.
+			mousePosition = touchList.Count > 0 ? (Vector3)touchList[0].position : mouse;
 		}
 
 		public static bool GetKey(KeyCode k) { return held.Contains(k.ToString()); }
