@@ -131,6 +131,15 @@ public class TrafficTests
 		Near(new Vector3(20, 0, 11), real.position, 1);
 		Near(Vector3.forward, real.forward);
 		Assert.Equal(left, cars[1].transform.position);
+		// Back in its pool and handed out again, the parked car's touch makes it real where its
+		// impostor stands, not where its real car last drove.
+		TrafficVehicleHandler.Singleton.WorkingDistance = 0;
+		Run(2);
+		Assert.False(cars[1].gameObject.activeSelf);
+		TrafficVehicleHandler.Singleton.WorkingDistance = 60;
+		Run(2);
+		Assert.True(cars[1].GetRealActive());
+		Near(cars[1].transform.position, real.position, 0.5f);
 
 		Scene(0);
 		GameObject.Find("Path").GetComponent<TrafficVehiclePath>().TrafficVehiclePrefabList[0].makeItRealAllowed = false;

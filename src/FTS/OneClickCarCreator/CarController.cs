@@ -14,6 +14,8 @@ namespace RALNEVAN.OneClickCarCreator
 		public float speed = 8.0f;
 
 		Transform target;
+		Vector3 startLocalPosition;
+		Quaternion startLocalRotation;
 
 		/// <summary>
 		/// The car drives to t from now on, so a given target also enables it.
@@ -22,6 +24,22 @@ namespace RALNEVAN.OneClickCarCreator
 		{
 			target = t;
 			enabled = true;
+		}
+
+		/// <summary>
+		/// A drive starts where the car stands, and the car goes back there when it stops, so a
+		/// car shown again starts where it stood the first time.
+		/// </summary>
+		void OnEnable()
+		{
+			startLocalPosition = transform.localPosition;
+			startLocalRotation = transform.localRotation;
+		}
+
+		void OnDisable()
+		{
+			transform.localPosition = startLocalPosition;
+			transform.localRotation = startLocalRotation;
 		}
 
 		void Update()
