@@ -286,6 +286,15 @@ public class TrafficTests
 		path.CreatePathSpline(false);
 		Near(at, Cars()[0].transform.position, 0.5f);
 		Assert.Equal(2, GameObject.Find("Path_debug").transform.childCount);
+
+		// A rebuild passes over a missing point, and the walk ends where its links turn back
+		// into a cycle that leaves out the start.
+		path.NormalTrafficVehiclePathPointList[1] = null;
+		path.CreatePathSpline(false);
+		Assert.Contains("Path has some problem with the LinkedNormalPathPointReverse A for 0", Debug.Messages);
+		Vector3[] tail = { Square[0], Square[1], Square[2], Square[3], new Vector3(-20, 1.5f, -80) };
+		Lone(tail, true, p => p.transform.GetChild(3).GetComponent<TrafficVehiclePathPoint>().LinkedNormalPathPoint = p.transform.GetChild(1).GetComponent<TrafficVehiclePathPoint>());
+		Assert.Equal(2, Cars().Count);
 	}
 
 	[Fact]
@@ -302,5 +311,13 @@ public class TrafficTests
 		Assert.NotSame(a, b);
 		a.gameObject.SetActive(false);
 		Assert.Same(a, pool.GetFreeGenericTrafficVehiclePool(path, false));
+
+		// Another path of the same prefab going leaves the shared pool serving this one.
+		GameObject other = scene.Path("Other", Square, true, path.TrafficVehiclePrefabList[0]).gameObject;
+		other.SetActive(true);
+		Run(1);
+		Object.Destroy(other);
+		Run(1);
+		Assert.NotNull(path.GetFreeGenericTrafficVehiclePool(false));
 	}
 }

@@ -61,6 +61,7 @@ namespace RALNEVAN.FTS
 			{
 				Real.SetActive(true);
 				Impostor.SetActive(false);
+				carController.enabled=true;
 
 				if( AITarget == null ) 
 				{

@@ -29,6 +29,15 @@ namespace RALNEVAN.FTS
 		}
 
 		/// <summary>
+		/// Stops serving a path; true when the pool serves no path any more.
+		/// </summary>
+		public bool RemoveLinkedTrafficVehiclePath( TrafficVehiclePath path )
+		{
+			linkedTrafficVehiclePathList.Remove(path);
+			return linkedTrafficVehiclePathList.Count == 0;
+		}
+
+		/// <summary>
 		/// A free instance for a linked path, or a new one when all are in use, so every slot of
 		/// the paths can get one. Null for a path this pool doesn't serve.
 		/// </summary>

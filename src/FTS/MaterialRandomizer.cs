@@ -31,7 +31,7 @@ namespace RALNEVAN.FTS
 				// With an empty list i becomes -1 and indexing throws. The catch logs it, but the
 				// mirroring has already been applied.
 				if( i > materialList.Count - 1 ) i = materialList.Count - 1;
-				GetComponent<Renderer>().material = materialList[i];
+				GetComponent<Renderer>().sharedMaterial = materialList[i];
 			} 
 			catch 
 			{

@@ -67,13 +67,13 @@ namespace RALNEVAN.FTS
 				if (trafficVehiclePathPointList [i]) {
 					float actualDistance = 0f;
 					if (i < trafficVehiclePathPointList.Count - 1) {
-						if (trafficVehiclePathPointList [i].LinkedNormalPathPointReverse && trafficVehiclePathPointList [i + 1].LinkedNormalPathPointReverse) {
+						if (trafficVehiclePathPointList [i].LinkedNormalPathPointReverse && trafficVehiclePathPointList [i + 1] && trafficVehiclePathPointList [i + 1].LinkedNormalPathPointReverse) {
 							actualDistance = (trafficVehiclePathPointList [i].LinkedNormalPathPointReverse.transform.position - trafficVehiclePathPointList [i + 1].LinkedNormalPathPointReverse.transform.position).magnitude;
 						} else {
 							Debug.Log (linkedPath.name + " has some problem with the LinkedNormalPathPointReverse A for " + i);
 						}
 					} else {
-						if (trafficVehiclePathPointList [i].LinkedNormalPathPointReverse && trafficVehiclePathPointList [0].LinkedNormalPathPointReverse) {
+						if (trafficVehiclePathPointList [i].LinkedNormalPathPointReverse && trafficVehiclePathPointList [0] && trafficVehiclePathPointList [0].LinkedNormalPathPointReverse) {
 							actualDistance = (trafficVehiclePathPointList [i].LinkedNormalPathPointReverse.transform.position - trafficVehiclePathPointList [0].LinkedNormalPathPointReverse.transform.position).magnitude;
 						} else {
 							Debug.Log (linkedPath.name + " has some problem with the LinkedNormalPathPointReverse B for " + i);
@@ -91,13 +91,13 @@ namespace RALNEVAN.FTS
 			// theIndex stays -1 if every entry is null, and the indexer then throws.
 			TrafficVehiclePathPoint aux = trafficVehiclePathPointList [theIndex];
 
-			// Follows LinkedNormalPathPoint links until the start point comes back or a link is
-			// missing. A cycle that never returns to the start never ends.
+			// Follows LinkedNormalPathPoint links until a point already walked comes back, the
+			// start or a cycle's, or a link is missing.
 			while (true) {
 				actualTrafficVehiclePathPointList.Add (aux);
 				if (aux.LinkedNormalPathPoint) {
 					aux = aux.LinkedNormalPathPoint;
-					if (aux == trafficVehiclePathPointList [theIndex]) {
+					if (aux == trafficVehiclePathPointList [theIndex] || actualTrafficVehiclePathPointList.Contains (aux)) {
 						break;
 					}
 				} else {

@@ -128,9 +128,10 @@ namespace RALNEVAN.FTS
 
 		void OnDestroy()
 		{
-			// Any path being destroyed clears the shared pools for every path.
+			// A path being destroyed leaves the shared pools, and a pool that serves no path any
+			// more goes.
 			PATH_INDEX = 0;
-			GenericTrafficVehiclePoolList.Clear ();
+			GenericTrafficVehiclePoolList.RemoveAll (pool => pool.RemoveLinkedTrafficVehiclePath (this));
 		}
 
 		/// <summary>

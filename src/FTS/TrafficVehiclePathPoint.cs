@@ -27,7 +27,7 @@ namespace RALNEVAN.FTS
 			{
 				foreach( TrafficVehiclePathPoint point in linkedPath.NormalTrafficVehiclePathPointList )
 				{
-					if( point.LinkedNormalPathPoint == this ) return point;
+					if( point && point.LinkedNormalPathPoint == this ) return point;
 				}
 				return null;
 			}

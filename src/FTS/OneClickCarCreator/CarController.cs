@@ -18,12 +18,11 @@ namespace RALNEVAN.OneClickCarCreator
 		Quaternion startLocalRotation;
 
 		/// <summary>
-		/// The car drives to t from now on, so a given target also enables it.
+		/// The car drives to t from now on, while it is enabled.
 		/// </summary>
 		public void SetTarget( Transform t )
 		{
 			target = t;
-			enabled = true;
 		}
 
 		/// <summary>
