@@ -40,13 +40,16 @@ public class BasicsTests
 	}
 
 	[Fact]
-	public void Quads_SplitsAtTheMeshCapCachesByCountAndCleansUp()
+	public void Quads_SplitsAtTheMeshCapCachesByGridAndCleansUp()
 	{
 		Host.Reset();
 		Mesh[] meshes = RALNEVANQuads.GetMeshes(100, 200);
 		Assert.Equal(new[] { 10833 * 4, 9167 * 4 }, new[] { meshes[0].vertices.Length, meshes[1].vertices.Length });
 		Assert.Equal(new Vector2(0.25f, 0.5f), RALNEVANQuads.GetMeshes(4, 2)[0].uv2[5 * 4]);
-		Assert.Same(RALNEVANQuads.GetMeshes(2, 4), RALNEVANQuads.GetMeshes(4, 2));
+		// Another grid of the same count gets its own layout.
+		Mesh[] tall = RALNEVANQuads.GetMeshes(2, 4);
+		Assert.Equal(new Vector2(0.5f, 0.5f), tall[0].uv2[5 * 4]);
+		Assert.Same(tall, RALNEVANQuads.GetMeshes(2, 4));
 		Mesh[] cached = RALNEVANQuads.GetMeshes(4, 2);
 		RALNEVANQuads.Cleanup();
 		Assert.False(cached[0]);

@@ -8,11 +8,12 @@ namespace RALNEVAN.LowPolyCharacterPack
 	internal class RALNEVANQuads
 	{
 		/// <summary>
-		/// Shared by all callers: built once, reused while the quad count matches, and freed only
-		/// by Cleanup.
+		/// Shared by all callers: built once, reused while the grid matches, and freed by Cleanup
+		/// or when another grid replaces it.
 		/// </summary>
 		static private Mesh[] meshes = null;
 		static private int currentQuads;
+		static private int currentWidth;
 
 		/// <summary>
 		/// Returns true when all the meshes are created
@@ -56,15 +57,17 @@ namespace RALNEVAN.LowPolyCharacterPack
 		/// </summary>
 		static public Mesh[] GetMeshes( int totalWidth, int totalHeight )
 		{
-			// The cache is keyed only on width*height.
-			if( HasMeshes() && (currentQuads == (totalWidth*totalHeight)) ) {
+			// The cache is keyed on width*height and width.
+			if( HasMeshes() && (currentQuads == (totalWidth*totalHeight)) && (currentWidth == totalWidth) ) {
 				return meshes;
 			}
+			Cleanup();
 
 			// Per-mesh cap: 10833 quads is 43332 vertices and 64998 indices.
 			int maxQuads = 10833;			
 			int totalQuads = totalWidth*totalHeight;
 			currentQuads = totalQuads;
+			currentWidth = totalWidth;
 
 			// Example: 100x200 = 20000 quads gives 2 meshes of 10833 and 9167 quads. Zero quads
 			// gives an empty array.
