@@ -234,6 +234,12 @@ public class HudTests : System.IDisposable
 		Assert.Equal(20, marks.Length);
 		Assert.Contains(marks, m => m.position.x == 20);
 		Assert.DoesNotContain(marks, m => m.position.x == 0);
+		// A mark gone with its object is made anew when its slot comes round.
+		GameObject crate = GameObject.CreatePrimitive(PrimitiveType.Cube);
+		DecalHandler.Singleton.AddDecal(new RaycastHit { collider = crate.GetComponent<Collider>(), normal = Vector3.up });
+		Object.DestroyImmediate(crate);
+		for (int i = 0; i < 20; i++) DecalHandler.Singleton.AddDecal(new RaycastHit { collider = wall, point = new Vector3(i, 2, 14.5f), normal = Vector3.back });
+		Assert.Equal(20, wall.transform.Cast<Transform>().Count(m => m));
 
 		foreach (string name in new[] { "Wall", "Ground", "Dummy" })
 			ParticleHandler.Singleton.AddParticle(new RaycastHit { collider = GameObject.Find(name).transform.GetComponentInChildren<Collider>(), normal = Vector3.up });

@@ -126,6 +126,10 @@ public class SquadTests
 		Partner.GoToDeadState("test");
 		Run(1);
 		Assert.Same(TP.transform, Enemy.actualAITarget);
+		// Removed, it leaves the others to be found.
+		Object.Destroy(Partner.gameObject);
+		Run(1);
+		Assert.Same(TP.transform, Enemy.actualAITarget);
 		// The hidden hero is passed over for the one shown in its place.
 		Press("C");
 		Assert.Same(FP.transform, Enemy.actualAITarget);

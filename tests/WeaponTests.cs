@@ -57,20 +57,24 @@ public class WeaponTests
 	{
 		Start();
 		Run(40, "Action");
-		// Two shots, the second paced by the shoot clip and the recoil; its hit came within the
-		// dummy's half second.
-		Assert.Equal(28, Hero.GetActualWeaponActualBullets());
+		// Three shots: the first, from guard, leaves the recoil at rest, so the second comes as
+		// the shoot clip ends, the third paced by the shoot clip and the recoil; their hits came
+		// within the dummy's half second.
+		Assert.Equal(27, Hero.GetActualWeaponActualBullets());
 		Assert.Equal(90, Dummy.GetLife());
 		Assert.True(Under("_PARTICLES", "Blood(Clone)") > 0);
 		Run(20, "Action");
-		Assert.Equal(27, Hero.GetActualWeaponActualBullets());
+		Assert.Equal(26, Hero.GetActualWeaponActualBullets());
 		Assert.Equal(80, Dummy.GetLife());
 		Hero.transform.rotation = Quaternion.Euler(0, 10, 0);
 		Run(40, "Action");
-		Assert.Equal(25, Hero.GetActualWeaponActualBullets());
+		Assert.Equal(24, Hero.GetActualWeaponActualBullets());
 		Assert.Equal(2, Under("Wall", "BulletDecall"));
 		Assert.True(Under("_PARTICLES", "Spark(Clone)") > 0);
 		Assert.Equal(80, Dummy.GetLife());
+		// Back on guard, the rifle plays its guard clip.
+		Run(30);
+		Assert.True(FpsScene.Part(Hero, "MainMesh").GetComponent<Animation>().IsPlaying("Weapon_RifleGuard"));
 	}
 
 	[Fact]

@@ -125,12 +125,12 @@ namespace RALNEVAN.OneClickWeaponCreator
 						}		
 						
 						
-						// detected is not reset per touch, so after one hit the press fires again
-						// for each remaining touch point.
+						// The first point over the button presses it once; the rest are not tested.
 						if(detected)
 						{
 							DoWhenDetected();
 							DoPression();	
+							break;
 						}
 					}
 				}

@@ -43,9 +43,8 @@ namespace RALNEVAN.OneClickWeaponCreator
 				if(Physics.Raycast(ray,out rayhit))
 				{
 					Button3D obj=rayhit.collider.GetComponent<Button3D>();
-					// Matching is by object name, so identically named 3D buttons all respond to a
-					// hit on any one of them.
-					if(obj && (this.gameObject.name==rayhit.collider.transform.gameObject.name))
+					// Only the button that was hit responds, whatever its name.
+					if(obj && obj==this)
 					{
 						DoWhenDetected();
 						DoPression();

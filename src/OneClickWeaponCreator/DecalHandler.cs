@@ -55,6 +55,13 @@ namespace RALNEVAN.OneClickWeaponCreator
             {
                 if (hit.collider && hit.collider.gameObject)
                 {
+                    // A mark gone with the object it was on is made anew for its slot.
+                    if (!bulletDecalList[actualDecalIndex])
+                    {
+                        bulletDecalList[actualDecalIndex] = (GameObject)Instantiate(bulletDecal);
+                        bulletDecalList[actualDecalIndex].name = "BulletDecall";
+                    }
+
                     // Lifting the mark 0.01 along the normal keeps it off the surface so the two
                     // do not flicker against each other.
                     bulletDecalList[actualDecalIndex].transform.position = hit.point + 0.01f * hit.normal.normalized;
@@ -63,7 +70,7 @@ namespace RALNEVAN.OneClickWeaponCreator
                         Quaternion.FromToRotation(Vector3.up, hit.normal);
 
                     // Parenting to the hit object makes the mark follow it when it moves; when it
-                    // is destroyed the mark goes too and that pool slot is lost.
+                    // is destroyed the mark goes too, until its slot comes round again.
                     bulletDecalList[actualDecalIndex].transform.parent = hit.collider.transform;
                     actualDecalIndex++;
                     // Wraps the index, so with 100 marks the 101st hit moves the oldest mark.

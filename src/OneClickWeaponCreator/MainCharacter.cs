@@ -1835,10 +1835,10 @@ namespace RALNEVAN.OneClickWeaponCreator
 				if (meshAnimation)
 				{
 					meshAnimation[animationName].speed = shootSpeed;
-					// Plays the chosen clip, then stops the rifle guard clip so it cannot keep
-					// blending in once another clip has been selected.
+					// Plays the chosen clip, then stops the rifle guard clip unless it is the one
+					// chosen, so it cannot keep blending in once another clip has been selected.
 					meshAnimation.Play(animationName);
-					meshAnimation.Stop("Weapon_RifleGuard");
+					if (animationName != "Weapon_RifleGuard") meshAnimation.Stop("Weapon_RifleGuard");
 				}
 			}
 		}
@@ -2786,11 +2786,11 @@ namespace RALNEVAN.OneClickWeaponCreator
 		}
 
 		/// <summary>
-		/// Clears the shared list for every character, not only this one.
+		/// Takes this character out of the shared list, and out of Singleton if it is there.
 		/// </summary>
 		void OnDestroy () {
-			Singleton = null;
-			MainCharacterList.Clear();
+			if (Singleton == this) Singleton = null;
+			MainCharacterList.Remove(this);
 		}
 
 		bool needsToBeLoaded = true;
