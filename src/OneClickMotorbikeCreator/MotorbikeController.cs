@@ -601,9 +601,9 @@ namespace RALNEVAN.OneClickMotorbikeCreator
 					wheel.collider.sidewaysFriction=sideCurve;
 				}
 				
-				// Turbo: holding shift above gear 1 and speed 50 spends powerShift down to 0; it
-				// must recover above 20 before it can be used again.
-				if(shift && actualGear>1 && speed>50 && changeGear)
+				// Turbo, once a frame with the driven wheel: holding shift above gear 1 and speed 50
+				// spends powerShift down to 0; it must recover above 20 before it can be used again.
+				if(wheel.drive && shift && actualGear>1 && speed>50 && changeGear)
 				{
 					shifting=true;
 					if(powerShift==0)
@@ -624,7 +624,7 @@ namespace RALNEVAN.OneClickMotorbikeCreator
 					// to enginePower.
 					curTorque=(powerShift>0)?this.shiftChangeForce:enginePower;
 				}
-				else
+				else if(wheel.drive)
 				{
 					shifting=false;
 					if(powerShift>20)
@@ -670,7 +670,9 @@ namespace RALNEVAN.OneClickMotorbikeCreator
 						{
 							myRigidbody.angularDrag=0;
 						}
-						isGrounded=true;
+						// The first wheel sets it; a later wheel on the ground keeps an earlier
+						// airborne wheel's false.
+						isGrounded=(currentWheel==0) || isGrounded;
 						wheelOnGround=true;
 					}
 				}
