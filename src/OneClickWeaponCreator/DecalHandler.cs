@@ -27,7 +27,7 @@ namespace RALNEVAN.OneClickWeaponCreator
 
                 for (int i = 0; i < maxDecals; i++)
                 {
-                    GameObject newBulletDecal = (GameObject)Instantiate(bulletDecal);
+                    GameObject newBulletDecal = Instantiate(bulletDecal);
 
                     // Pooled marks wait far away until a hit places them, so unused ones stay out
                     // of view.
@@ -58,7 +58,7 @@ namespace RALNEVAN.OneClickWeaponCreator
                     // A mark gone with the object it was on is made anew for its slot.
                     if (!bulletDecalList[actualDecalIndex])
                     {
-                        bulletDecalList[actualDecalIndex] = (GameObject)Instantiate(bulletDecal);
+                        bulletDecalList[actualDecalIndex] = Instantiate(bulletDecal);
                         bulletDecalList[actualDecalIndex].name = "BulletDecall";
                     }
 

@@ -1266,7 +1266,7 @@ namespace RALNEVAN.OneClickWeaponCreator
 		void EnableDepthOfFieldScatterIfItsPossible (bool e)
 		{
 			if (depthOfFieldScatter != null)
-				depthOfFieldScatter.enabled = e;;
+				depthOfFieldScatter.enabled = e;
 		}
 
 
@@ -2220,7 +2220,7 @@ namespace RALNEVAN.OneClickWeaponCreator
 
 			for (int i=0; i<weaponPrefabList.Count; i++)
 			{
-				GenericWeapon g1 = (GenericWeapon)Instantiate(weaponPrefabList[i]);
+				GenericWeapon g1 = Instantiate(weaponPrefabList[i]);
 				g1.name = weaponPrefabList[i].name;
 
 				switch (g1.weaponType)
@@ -2603,7 +2603,7 @@ namespace RALNEVAN.OneClickWeaponCreator
 		{
 			for (int i=0; i<GenericPhyMisil.MAX_MISIL_NUMBER; i++)
 			{
-				GameObject go = (GameObject)Instantiate(genericMisil);
+				GameObject go = Instantiate(genericMisil);
 				go.transform.parent = misilsContainer.transform;
 				go.transform.gameObject.SetActive(false);
 				go.name = genericMisil.name;
@@ -2647,7 +2647,7 @@ namespace RALNEVAN.OneClickWeaponCreator
 
 			for (int i=0; i<9; i++)
 			{
-				GenericPhyGrenade bt = ((GameObject)Instantiate(genericGrenade)).GetComponent<GenericPhyGrenade>();
+				GenericPhyGrenade bt = Instantiate(genericGrenade).GetComponent<GenericPhyGrenade>();
 				bt.name = genericGrenade.name;
 				bt.transform.parent = container.transform;
 				bt.gameObject.SetActive(false);
@@ -2689,7 +2689,7 @@ namespace RALNEVAN.OneClickWeaponCreator
 
 			for (int i=0; i<40; i++)
 			{
-				GenericPhyBullet bt = ((GameObject)Instantiate(genericBullet)).GetComponent<GenericPhyBullet>();
+				GenericPhyBullet bt = Instantiate(genericBullet).GetComponent<GenericPhyBullet>();
 				bt.name = genericBullet.name;
 				bt.transform.parent = container.transform;
 				bt.gameObject.SetActive(false);

@@ -62,7 +62,7 @@ namespace RALNEVAN.OneClickWeaponCreator
                 // spark creation
                 GameObject newSpark = Instantiate(sparkParticle,
                     hitPoint + auxSpread,
-                    Quaternion.FromToRotation(Vector3.up, hitNormal)) as GameObject;
+                    Quaternion.FromToRotation(Vector3.up, hitNormal));
                 newSpark.transform.parent = particleContainer.transform;
                 // Effects are destroyed after 0.5 s whether or not their particles have finished.
                 Destroy(newSpark, 0.5f);
@@ -76,7 +76,7 @@ namespace RALNEVAN.OneClickWeaponCreator
                 // blood creation
                 GameObject newBlood = Instantiate(bloodParticle,
                     hitPoint,
-                    Quaternion.FromToRotation(Vector3.up, hitNormal)) as GameObject;
+                    Quaternion.FromToRotation(Vector3.up, hitNormal));
                 newBlood.transform.parent = particleContainer.transform;
                 Destroy(newBlood, 0.5f);
             }

@@ -19,7 +19,7 @@ namespace RALNEVAN.OneClickWeaponCreator
 
         void Start()
         {
-            DontDestroyOnLoad(gameObject.transform.gameObject);
+            DontDestroyOnLoad(gameObject);
         	Singleton = this;
     		SceneConnectorCamera = GameObject.Find("SceneConnectorCamera");
     		SceneConnectorCamera.gameObject.SetActive(false);
