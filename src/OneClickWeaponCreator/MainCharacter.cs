@@ -1943,27 +1943,27 @@ namespace RALNEVAN.OneClickWeaponCreator
 
 					if (GetMovingStrafeLeft())
 					{
-						SetAnimationNameByLayer(0, ANIMATION_WALKING_LEFT_NORMAL);
+						SetAnimationNameByLayer(DOWN_PART_LAYER, ANIMATION_WALKING_LEFT_NORMAL);
 					}
 					
 					if (GetMovingStrafeRight())
 					{
-						SetAnimationNameByLayer(0, ANIMATION_WALKING_RIGHT_NORMAL);
+						SetAnimationNameByLayer(DOWN_PART_LAYER, ANIMATION_WALKING_RIGHT_NORMAL);
 					}
 					
 					if (GetRunning())
 					{
-						SetAnimationNameByLayer(0, ANIMATION_RUNNING_FORWARD_NORMAL);
+						SetAnimationNameByLayer(DOWN_PART_LAYER, ANIMATION_RUNNING_FORWARD_NORMAL);
 					}
 					else
 						if (GetMovingForward())
 					{
-						SetAnimationNameByLayer(0, ANIMATION_WALKING_FORWARD_NORMAL);
+						SetAnimationNameByLayer(DOWN_PART_LAYER, ANIMATION_WALKING_FORWARD_NORMAL);
 					}
 					
 					if (GetMovingBackward())
 					{
-						SetAnimationNameByLayer(0, ANIMATION_WALKING_BACKWARD_NORMAL);
+						SetAnimationNameByLayer(DOWN_PART_LAYER, ANIMATION_WALKING_BACKWARD_NORMAL);
 					}
 					
 
@@ -1971,31 +1971,31 @@ namespace RALNEVAN.OneClickWeaponCreator
 					switch (GetActualWeapon().weaponType)
 					{
 					case GenericWeapon.WeaponType.basicGun:
-						SetAnimationNameByLayer(1, ANIMATION_PISTOL_ARMED);
+						SetAnimationNameByLayer(UP_PART_LAYER, ANIMATION_PISTOL_ARMED);
 						break;
 					case GenericWeapon.WeaponType.shotgun:
-						SetAnimationNameByLayer(1, ANIMATION_RIFLE_ARMED);
+						SetAnimationNameByLayer(UP_PART_LAYER, ANIMATION_RIFLE_ARMED);
 						break;
 					case GenericWeapon.WeaponType.rifle:
-						SetAnimationNameByLayer(1, ANIMATION_RIFLE_ARMED);
+						SetAnimationNameByLayer(UP_PART_LAYER, ANIMATION_RIFLE_ARMED);
 						break;
 					case GenericWeapon.WeaponType.machinegun:
-						SetAnimationNameByLayer(1, ANIMATION_RIFLE_ARMED);
+						SetAnimationNameByLayer(UP_PART_LAYER, ANIMATION_RIFLE_ARMED);
 						break;
 					case GenericWeapon.WeaponType.grenadeLauncher:
-						SetAnimationNameByLayer(1, ANIMATION_RIFLE_ARMED);
+						SetAnimationNameByLayer(UP_PART_LAYER, ANIMATION_RIFLE_ARMED);
 						break;
 					case GenericWeapon.WeaponType.bazooka:
-						SetAnimationNameByLayer(1, ANIMATION_BAZOOKA_ARMED);
+						SetAnimationNameByLayer(UP_PART_LAYER, ANIMATION_BAZOOKA_ARMED);
 						break;
 					case GenericWeapon.WeaponType.noWeapon:
 						if (GetRunning())
 						{
-							SetAnimationNameByLayer(1, ANIMATION_RUNNING_FORWARD_NORMAL);
+							SetAnimationNameByLayer(UP_PART_LAYER, ANIMATION_RUNNING_FORWARD_NORMAL);
 						}
 						else
 						{
-							SetAnimationNameByLayer(1, ANIMATION_IDLE_NORMAL);
+							SetAnimationNameByLayer(UP_PART_LAYER, ANIMATION_IDLE_NORMAL);
 						}
 						break;
 					}
@@ -2084,10 +2084,10 @@ namespace RALNEVAN.OneClickWeaponCreator
 		{
 			switch (layer)
 			{
-			case 0:
+			case DOWN_PART_LAYER:
 				downPartAnimationName = name;
 				break;
-			case 1:
+			case UP_PART_LAYER:
 				upPartAnimationName = name;
 				break;
 			}
@@ -2126,12 +2126,12 @@ namespace RALNEVAN.OneClickWeaponCreator
 			
 			if (receivingShoot)
 			{
-				SetAnimationNameByLayer(1, ANIMATION_RECEIVING_HIT);
+				SetAnimationNameByLayer(UP_PART_LAYER, ANIMATION_RECEIVING_HIT);
 			}
 			
 			if (actualRALNEVANFirstPersonController.IsJumping)
 			{
-				SetAnimationNameByLayer(0, ANIMATION_FALLING);
+				SetAnimationNameByLayer(DOWN_PART_LAYER, ANIMATION_FALLING);
 			}
 			
 			if (doingAnAttack)
@@ -2140,42 +2140,42 @@ namespace RALNEVAN.OneClickWeaponCreator
 				{
 					
 				case 0: 
-					SetAnimationNameByLayer(1, ANIMATION_ATTACK_1);
+					SetAnimationNameByLayer(UP_PART_LAYER, ANIMATION_ATTACK_1);
 					break;
 					
 				case 1: 
-					SetAnimationNameByLayer(1, ANIMATION_ATTACK_2);
+					SetAnimationNameByLayer(UP_PART_LAYER, ANIMATION_ATTACK_2);
 					break;
 					
 				case 2: 
-					SetAnimationNameByLayer(1, ANIMATION_ATTACK_3);
+					SetAnimationNameByLayer(UP_PART_LAYER, ANIMATION_ATTACK_3);
 					break;
 				}
 			}
 
 			if (GetFalling())
 			{
-				SetAnimationNameByLayer(0, ANIMATION_FALLING);
-				SetAnimationNameByLayer(1, ANIMATION_FALLING);
+				SetAnimationNameByLayer(DOWN_PART_LAYER, ANIMATION_FALLING);
+				SetAnimationNameByLayer(UP_PART_LAYER, ANIMATION_FALLING);
 			}
 
 			thirdPersonAnimator.speed = animationSpeed;
 			
-			AnimatorStateInfo aux1 = thirdPersonAnimator.GetCurrentAnimatorStateInfo(0);
-			if (!thirdPersonAnimator.IsInTransition (0))
+			AnimatorStateInfo aux1 = thirdPersonAnimator.GetCurrentAnimatorStateInfo(DOWN_PART_LAYER);
+			if (!thirdPersonAnimator.IsInTransition (DOWN_PART_LAYER))
 			{
 				if (alwaysPlayAnimations)
 				{
-					thirdPersonAnimator.Play(upPartAnimationName, 0);
+					thirdPersonAnimator.Play(upPartAnimationName, DOWN_PART_LAYER);
 				}
 				else
 					if (!aux1.IsName(downPartAnimationName))
 				{
-					thirdPersonAnimator.CrossFade(downPartAnimationName, transitionDuration, 0, normalizedTime);
+					thirdPersonAnimator.CrossFade(downPartAnimationName, transitionDuration, DOWN_PART_LAYER, normalizedTime);
 				}
 			}
 			
-			AnimatorStateInfo aux2 = thirdPersonAnimator.GetCurrentAnimatorStateInfo(1);
+			AnimatorStateInfo aux2 = thirdPersonAnimator.GetCurrentAnimatorStateInfo(UP_PART_LAYER);
 			bool b = true;
 			
 			// b is always true, so the upper layer is replayed every frame and the CrossFade
@@ -2190,14 +2190,14 @@ namespace RALNEVAN.OneClickWeaponCreator
 					receivingShoot = false;
 				}
 				
-				thirdPersonAnimator.Play(upPartAnimationName, 1);
+				thirdPersonAnimator.Play(upPartAnimationName, UP_PART_LAYER);
 			}
 			else
-			if ((!thirdPersonAnimator.IsInTransition (1)))
+			if ((!thirdPersonAnimator.IsInTransition (UP_PART_LAYER)))
 			{
 				if (!aux2.IsName(upPartAnimationName))
 				{
-					thirdPersonAnimator.CrossFade(upPartAnimationName, transitionDuration, 1, normalizedTime);
+					thirdPersonAnimator.CrossFade(upPartAnimationName, transitionDuration, UP_PART_LAYER, normalizedTime);
 				}
 			}
 		}
