@@ -1815,9 +1815,9 @@ namespace RALNEVAN.OneClickWeaponCreator
 			// more than 1 unit below its base height, when the camera is not at rest, when the
 			// bazooka shoot clip is requested without a bazooka, or on the first frame after
 			// enabling. justEnabled is cleared only on this path.
-			bool c = WeaponPosition.y < weaponBasePositionY-1;
-			bool d = !GetCameraInZeroPosition();
-			bool e = ((animationName == "Weapon_BazookaShoot") && (!(GetActualWeapon().weaponType == GenericWeapon.WeaponType.bazooka)));
+			bool weaponLowered = WeaponPosition.y < weaponBasePositionY-1;
+			bool cameraNotAtRest = !GetCameraInZeroPosition();
+			bool bazookaClipWithoutBazooka = ((animationName == "Weapon_BazookaShoot") && (!(GetActualWeapon().weaponType == GenericWeapon.WeaponType.bazooka)));
 			// A forced update, from SetSelectedWeapon, only refreshes renderers. It skips the
 			// catch-all fallback, so justEnabled stays set.
 			if (force)
@@ -1825,7 +1825,7 @@ namespace RALNEVAN.OneClickWeaponCreator
 				EnableOrDisableRenderers ();
 			}
 			else
-			if ((c) || (d) || (e) || (justEnabled))
+			if ((weaponLowered) || (cameraNotAtRest) || (bazookaClipWithoutBazooka) || (justEnabled))
 			{
 				justEnabled = false;
 				animationName = MAIN_CHARACTER_WEAPONS_ANIMATION_ALL;
@@ -2161,7 +2161,7 @@ namespace RALNEVAN.OneClickWeaponCreator
 
 			thirdPersonAnimator.speed = animationSpeed;
 			
-			AnimatorStateInfo aux1 = thirdPersonAnimator.GetCurrentAnimatorStateInfo(DOWN_PART_LAYER);
+			AnimatorStateInfo downPartState = thirdPersonAnimator.GetCurrentAnimatorStateInfo(DOWN_PART_LAYER);
 			if (!thirdPersonAnimator.IsInTransition (DOWN_PART_LAYER))
 			{
 				if (alwaysPlayAnimations)
@@ -2169,13 +2169,13 @@ namespace RALNEVAN.OneClickWeaponCreator
 					thirdPersonAnimator.Play(upPartAnimationName, DOWN_PART_LAYER);
 				}
 				else
-					if (!aux1.IsName(downPartAnimationName))
+					if (!downPartState.IsName(downPartAnimationName))
 				{
 					thirdPersonAnimator.CrossFade(downPartAnimationName, transitionDuration, DOWN_PART_LAYER, normalizedTime);
 				}
 			}
 			
-			AnimatorStateInfo aux2 = thirdPersonAnimator.GetCurrentAnimatorStateInfo(UP_PART_LAYER);
+			AnimatorStateInfo upPartState = thirdPersonAnimator.GetCurrentAnimatorStateInfo(UP_PART_LAYER);
 			bool b = true;
 			
 			// b is always true, so the upper layer is replayed every frame and the CrossFade
@@ -2184,7 +2184,7 @@ namespace RALNEVAN.OneClickWeaponCreator
 			{
 				// Attack and hit flags clear once the upper-layer clip is almost done (more than
 				// 99% through).
-				if (aux2.normalizedTime > 0.99f)
+				if (upPartState.normalizedTime > 0.99f)
 				{
 					doingAnAttack = false;
 					receivingShoot = false;
@@ -2195,7 +2195,7 @@ namespace RALNEVAN.OneClickWeaponCreator
 			else
 			if ((!thirdPersonAnimator.IsInTransition (UP_PART_LAYER)))
 			{
-				if (!aux2.IsName(upPartAnimationName))
+				if (!upPartState.IsName(upPartAnimationName))
 				{
 					thirdPersonAnimator.CrossFade(upPartAnimationName, transitionDuration, UP_PART_LAYER, normalizedTime);
 				}
@@ -2220,44 +2220,44 @@ namespace RALNEVAN.OneClickWeaponCreator
 
 			for (int i=0; i<weaponPrefabList.Count; i++)
 			{
-				GenericWeapon g1 = Instantiate(weaponPrefabList[i]);
-				g1.name = weaponPrefabList[i].name;
+				GenericWeapon weapon = Instantiate(weaponPrefabList[i]);
+				weapon.name = weaponPrefabList[i].name;
 
-				switch (g1.weaponType)
+				switch (weapon.weaponType)
 				{
 				case GenericWeapon.WeaponType.basicGun:
-					g1.transform.parent = WeaponBase_BasicGun.transform;
+					weapon.transform.parent = WeaponBase_BasicGun.transform;
 					break;
 
 				case GenericWeapon.WeaponType.shotgun:
-					g1.transform.parent = WeaponBase_ShotGun.transform;
+					weapon.transform.parent = WeaponBase_ShotGun.transform;
 					break;
 
 				case GenericWeapon.WeaponType.rifle:
-					g1.transform.parent = rifleTypeContainer.transform;
+					weapon.transform.parent = rifleTypeContainer.transform;
 					break;
 
 				case GenericWeapon.WeaponType.grenadeLauncher:
-					g1.transform.parent = rifleTypeContainer.transform;
+					weapon.transform.parent = rifleTypeContainer.transform;
 					break;
 
 				case GenericWeapon.WeaponType.noWeapon:
-					g1.transform.parent = rifleTypeContainer.transform;
+					weapon.transform.parent = rifleTypeContainer.transform;
 					break;
 
 				case GenericWeapon.WeaponType.machinegun:
-					g1.transform.parent = machinegunTypeContainer.transform;
+					weapon.transform.parent = machinegunTypeContainer.transform;
 					break;
 
 				case GenericWeapon.WeaponType.bazooka:
-					g1.transform.parent = bazookaTypeContainer.transform;
+					weapon.transform.parent = bazookaTypeContainer.transform;
 					break;
 				}
-				g1.transform.localScale = Vector3.one;
-				g1.transform.localPosition = Vector3.zero;
-				g1.transform.localRotation = Quaternion.identity;
+				weapon.transform.localScale = Vector3.one;
+				weapon.transform.localPosition = Vector3.zero;
+				weapon.transform.localRotation = Quaternion.identity;
 
-				weaponList.Add(g1);
+				weaponList.Add(weapon);
 			}
 		}
 
@@ -2346,13 +2346,13 @@ namespace RALNEVAN.OneClickWeaponCreator
 
 			// The need-ammo state is captured before reloading, so a weapon that was empty is
 			// raised again after the reload.
-			bool b = GetWeNeedAmmo();
+			bool neededAmmo = GetWeNeedAmmo();
 			for (int i=0; i<weaponList.Count; i++)
 			{
 				weaponList[i].Reload();
 			}
 
-			if (b)
+			if (neededAmmo)
 			{
 				GoToActualGuardAnimation();
 				weaponState = WeaponState.takeWeapon;
@@ -2618,24 +2618,24 @@ namespace RALNEVAN.OneClickWeaponCreator
 
 			PlayWeaponShootSound();
 
-			GameObject pmTemp = null;
+			GameObject freeMisil = null;
 			for (int i=0; i<misilList.Count; i++)
 			{
 				if (!misilList[i].GetComponent<GenericPhyMisil>().GetIsWorking())
 				{
-					pmTemp = misilList[i];
+					freeMisil = misilList[i];
 					break;
 				}
 			}
 
-			if (pmTemp != null)
+			if (freeMisil != null)
 			{
 				ShowLight(0.25f);
 
-				pmTemp.SetActive(true);
+				freeMisil.SetActive(true);
 				// The missile spawns 0.5 units in front of the launch zone. When every pooled
 				// missile is working, no missile is thrown but ammo is still spent.
-				pmTemp.GetComponent<GenericPhyMisil>().ThrowMisil(this, GetActualWeapon(), GetActualWeaponLaunchZone().transform.position + 0.5f * GetActualWeaponLaunchZone().transform.forward, GetActualWeaponLaunchZone().transform.rotation, GetActualWeaponLaunchZone().transform.forward);
+				freeMisil.GetComponent<GenericPhyMisil>().ThrowMisil(this, GetActualWeapon(), GetActualWeaponLaunchZone().transform.position + 0.5f * GetActualWeaponLaunchZone().transform.forward, GetActualWeaponLaunchZone().transform.rotation, GetActualWeaponLaunchZone().transform.forward);
 			}
 			
 			DecreaseActualWeaponActualBullets("ShootPhyMisil");
@@ -2647,12 +2647,12 @@ namespace RALNEVAN.OneClickWeaponCreator
 
 			for (int i=0; i<9; i++)
 			{
-				GenericPhyGrenade bt = Instantiate(genericGrenade).GetComponent<GenericPhyGrenade>();
-				bt.name = genericGrenade.name;
-				bt.transform.parent = container.transform;
-				bt.gameObject.SetActive(false);
+				GenericPhyGrenade grenade = Instantiate(genericGrenade).GetComponent<GenericPhyGrenade>();
+				grenade.name = genericGrenade.name;
+				grenade.transform.parent = container.transform;
+				grenade.gameObject.SetActive(false);
 
-				phyGrenadeList.Add(bt);
+				phyGrenadeList.Add(grenade);
 			}
 		}
 		
@@ -2689,12 +2689,12 @@ namespace RALNEVAN.OneClickWeaponCreator
 
 			for (int i=0; i<40; i++)
 			{
-				GenericPhyBullet bt = Instantiate(genericBullet).GetComponent<GenericPhyBullet>();
-				bt.name = genericBullet.name;
-				bt.transform.parent = container.transform;
-				bt.gameObject.SetActive(false);
+				GenericPhyBullet bullet = Instantiate(genericBullet).GetComponent<GenericPhyBullet>();
+				bullet.name = genericBullet.name;
+				bullet.transform.parent = container.transform;
+				bullet.gameObject.SetActive(false);
 
-				phyBulletList.Add(bt);
+				phyBulletList.Add(bullet);
 			}
 		}
 
