@@ -1195,14 +1195,7 @@ namespace RALNEVAN.OneClickWeaponCreator
 
 		void HandleWeaponAim ()
 		{
-			bool function = false;
 			if (RALNEVANCrossPlatformInputManager.GetButtonUp("Aim"))
-			{
-				function = true;
-
-			}
-
-			if (function)
 			{
 				if (timeBetweenAims <= 0)
 				{

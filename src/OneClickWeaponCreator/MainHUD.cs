@@ -433,8 +433,7 @@ namespace RALNEVAN.OneClickWeaponCreator
             MainCrosshair.gameObject.SetActive(disabledMC && crosshairAllowed);
 
             // bullet time
-            float aux = MainCharacter.Singleton.GetBulletTimePower() / 100f;
-            BulletTimeIdentifier.SetFading(aux);
+            BulletTimeIdentifier.SetFading(MainCharacter.Singleton.GetBulletTimePower() / 100f);
 
             // autoReload, with an option to choose
             if (MainCharacter.Singleton.autoReloadSceneOnDead && MainCharacter.Singleton.GetDeadState())
