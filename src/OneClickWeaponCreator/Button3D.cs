@@ -12,7 +12,7 @@ namespace RALNEVAN.OneClickWeaponCreator
 		public string SpecialTag="NOT_DEFINED";//This tag identifies buttons that are clickable with the mouse into the 3D world (used by the class RALNEVANMenuController)
 		
 		protected override void Load()
-		{//This function is called from Awake(), in the base class (MenuButtonActions), and allows the loading of specific stuffs in all children inheriting from this class
+		{//This function is called from Awake(), in the base class (GenericButton), and allows the loading of specific stuffs in all children inheriting from this class
 			base.Load();
 		}
 		

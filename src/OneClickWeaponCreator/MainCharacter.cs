@@ -147,7 +147,7 @@ namespace RALNEVAN.OneClickWeaponCreator
 
 		#endregion
 
-		#region newAVariables
+		#region newAimVariables
 
 		public float 						defaultFov							= 40;
 
@@ -601,6 +601,8 @@ namespace RALNEVAN.OneClickWeaponCreator
 		
 		public void RepositionatePlayerDisabledThisFrame ()
 		{
+			// Repositioning is ignored while this counter is still positive. UpdateTimers lowers
+			// it by deltaTime each frame, so calls made within about one second are skipped.
 			repositionatePlayerDisabledThisFrameCounter = 1;
 		}
 
@@ -2721,9 +2723,6 @@ namespace RALNEVAN.OneClickWeaponCreator
 			
 			int numberOfGrenadesOfTheShoot = GetActualWeaponBulletsPerShoot();
 
-			// Repositioning is ignored while this counter is still positive.
-			// RepositionatePlayerDisabledThisFrame sets it to 1 and UpdateTimers lowers it by
-			// deltaTime each frame, so calls made within about one second of that are skipped.
 			PlayWeaponShootSound();
 
 			ShowLight(0.05f);

@@ -377,7 +377,7 @@ namespace RALNEVAN.OneClickWeaponCreator
         /// </summary>
         void UpdateMessages()
         {
-            // tpisay of blink
+            // blink
             BasicMessage.enabled = (basicMessageCounter > 0) && (basicMessageBlink > 0.25f);
             basicMessageBlink += Time.deltaTime;
             if (basicMessageBlink > 0.5f) basicMessageBlink = 0;
@@ -385,7 +385,7 @@ namespace RALNEVAN.OneClickWeaponCreator
             if (basicMessageCounter <= 0f) basicMessageCounter = 0;
             basicMessageCounter -= Time.deltaTime;
 
-            // tpisay of blink
+            // blink
             SecondaryMessage.enabled = (secondaryMessageCounter > 0f) && (secondaryMessageBlink > 0.25f);
             secondaryMessageBlink += Time.deltaTime;
             if (secondaryMessageBlink > 0.5f) secondaryMessageBlink = 0;
@@ -421,16 +421,16 @@ namespace RALNEVAN.OneClickWeaponCreator
 
             UpdateMessages();
 
-            bool disabledMC = true;
+            bool crosshairShown = true;
 
             if (MainCharacter.Singleton && MainCharacter.Singleton.AimEnabled
                 && !MainCharacter.Singleton.ThirdPersonCameraEnabled)
             {
-                disabledMC = false;
+                crosshairShown = false;
             }
             // The crosshair shows unless the hero aims in first person, and never while
             // crosshairAllowed is false.
-            MainCrosshair.gameObject.SetActive(disabledMC && crosshairAllowed);
+            MainCrosshair.gameObject.SetActive(crosshairShown && crosshairAllowed);
 
             // bullet time
             BulletTimeIdentifier.SetFading(MainCharacter.Singleton.GetBulletTimePower() / 100f);
