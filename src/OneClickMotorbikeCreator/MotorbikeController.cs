@@ -26,11 +26,11 @@ namespace RALNEVAN.OneClickMotorbikeCreator
 		private bool isGrounded;
 		
 		private  Quaternion SteerRotation=Quaternion.identity;
-		private  Quaternion rotationDeltaA=Quaternion.identity;
-		private  Quaternion rotationDeltaB=Quaternion.identity;
+		private  Quaternion mainBodyRotation=Quaternion.identity;
+		private  Quaternion rollCorrection=Quaternion.identity;
 		
-		private float steerA=0;
-		private float steerB=0;
+		private float steer=0;
+		private float smoothSteer=0;
 		public float wheelRadius=0.3f;
 		public float wheelWeight=1000;
 		public float wheelDistance=.20f;
@@ -48,7 +48,7 @@ namespace RALNEVAN.OneClickMotorbikeCreator
 		{
 			get
 			{
-				return this.steerA;	
+				return this.steer;	
 			}	
 		}
 		
@@ -213,19 +213,19 @@ namespace RALNEVAN.OneClickMotorbikeCreator
 				// joystick input combine.
 				CatchNewJoystickActions();
 				
-					steerA=0;
+					steer=0;
 				
 				brake=false;
 				shift=Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift);
 				
 				if(this.toleftButton)
 				{
-					steerA=-1;
+					steer=-1;
 				}
 				// Right is checked after left, so when both flags are set the steer value is 1.
 				if(this.toRightButton)
 				{
-					steerA=1;
+					steer=1;
 				}
 				
 				if(accelerateButton)
@@ -267,7 +267,7 @@ namespace RALNEVAN.OneClickMotorbikeCreator
 			}
 			else
 			{
-					steerA=0;
+					steer=0;
 			}
 		}
 		
@@ -275,8 +275,8 @@ namespace RALNEVAN.OneClickMotorbikeCreator
 		{
 			// Gear changes are rate-limited: one second after shifting up, and 0.1 s after
 			// shifting down.
-			float curiTime=Time.timeSinceLevelLoad;
-			if(curiTime<this.timeBeforeChangeGear)
+			float currentTime=Time.timeSinceLevelLoad;
+			if(currentTime<this.timeBeforeChangeGear)
 			{
 				return;
 			}
@@ -291,14 +291,14 @@ namespace RALNEVAN.OneClickMotorbikeCreator
 					}
 				}
 				actualGear++;	
-				timeBeforeChangeGear=curiTime+1;
+				timeBeforeChangeGear=currentTime+1;
 			}
 		}
 		
 		public void DecreaseGear()
 		{
-			float curiTime=Time.timeSinceLevelLoad;
-			if(curiTime<this.timeBeforeChangeGear)
+			float currentTime=Time.timeSinceLevelLoad;
+			if(currentTime<this.timeBeforeChangeGear)
 			{
 				return;
 			}
@@ -313,7 +313,7 @@ namespace RALNEVAN.OneClickMotorbikeCreator
 					}
 				}
 				actualGear--;	
-				timeBeforeChangeGear=curiTime+.1f;
+				timeBeforeChangeGear=currentTime+.1f;
 			}
 		}
 		
@@ -341,9 +341,9 @@ namespace RALNEVAN.OneClickMotorbikeCreator
 				
 				// The divisor is at least 1, so steering narrows with speed, e.g. speed 90 with
 				// maxSteerAngle 30 gives 3, a third of maxSteer.
-				float anguloMods = Mathf.Clamp(speed/maxSteerAngle, 1, maxSteerAngle);
+				float steerDivisor = Mathf.Clamp(speed/maxSteerAngle, 1, maxSteerAngle);
 			
-				wheel.collider.steerAngle=steerA*(wheel.maxSteer/anguloMods);	
+				wheel.collider.steerAngle=steer*(wheel.maxSteer/steerDivisor);	
 			}
 		}
 		
@@ -370,18 +370,18 @@ namespace RALNEVAN.OneClickMotorbikeCreator
 		
 			// Engine RPM is bucketed into an index of the performance table and clamped into its
 			// range before lookup.
-			int engineI=(int)(engineRPM/BasicDefines.gearToEnginePerformanceHashStep);
+			int performanceIndex=(int)(engineRPM/BasicDefines.gearToEnginePerformanceHashStep);
 			
-			if(engineI>=BasicDefines.gearToEnginePerformanceHash.Length){
-				engineI=BasicDefines.gearToEnginePerformanceHash.Length-1;
+			if(performanceIndex>=BasicDefines.gearToEnginePerformanceHash.Length){
+				performanceIndex=BasicDefines.gearToEnginePerformanceHash.Length-1;
 			}
-			if(engineI<0)
+			if(performanceIndex<0)
 			{
-				engineI=0;
+				performanceIndex=0;
 			}
 			
 			
-			actualTorque=curTorque*gearList[actualGear]*BasicDefines.gearToEnginePerformanceHash[engineI];
+			actualTorque=curTorque*gearList[actualGear]*BasicDefines.gearToEnginePerformanceHash[performanceIndex];
 		}
 		
 		void HandleGears()
@@ -480,17 +480,17 @@ namespace RALNEVAN.OneClickMotorbikeCreator
 			
 			// The body mesh gets wheelie pitch and lean, while the rigidbody is only rotated to
 			// cancel its Z roll.
-			rotationDeltaA=Quaternion.Euler(-actualWheelie,0,this.inverseRotation-this.transform.localEulerAngles.z+(engineRotation));	
-			rotationDeltaB=Quaternion.Euler(0,0,(this.inverseRotation-this.transform.localEulerAngles.z));
-			myRigidbody.MoveRotation(myRigidbody.rotation*rotationDeltaB);
-			this.MainBody.localRotation=rotationDeltaA;
+			mainBodyRotation=Quaternion.Euler(-actualWheelie,0,this.inverseRotation-this.transform.localEulerAngles.z+(engineRotation));	
+			rollCorrection=Quaternion.Euler(0,0,(this.inverseRotation-this.transform.localEulerAngles.z));
+			myRigidbody.MoveRotation(myRigidbody.rotation*rollCorrection);
+			this.MainBody.localRotation=mainBodyRotation;
 		}
 		
 		void HandleSteer()
 		{
-			this.steerB=Mathf.LerpAngle(steerB,steerA*-this.maxSteerAngle,Time.deltaTime*10);
+			this.smoothSteer=Mathf.LerpAngle(smoothSteer,steer*-this.maxSteerAngle,Time.deltaTime*10);
 			
-			this.engineRotation=Mathf.LerpAngle(engineRotation,steerB*this.maxAllowedTurn*Mathf.Clamp(this.speed/100.0f,0,1),Time.deltaTime*5);
+			this.engineRotation=Mathf.LerpAngle(engineRotation,smoothSteer*this.maxAllowedTurn*Mathf.Clamp(this.speed/100.0f,0,1),Time.deltaTime*5);
 			
 			if(this.bikeSteer)
 			{				
