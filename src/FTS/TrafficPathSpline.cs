@@ -107,7 +107,6 @@ namespace RALNEVAN.FTS
 			}
 
 			if (linkedPath.useStepSplinePoints) {
-				/* FIRST */
 				GenericSplineFunction tempMovementSplineForSteps = new GenericSplineFunction (actualTrafficVehiclePathPointList.Count);
 				// A closed path repeats its first point with the closing flag set, so the curve
 				// wraps back to its start.
@@ -121,7 +120,6 @@ namespace RALNEVAN.FTS
 						tempMovementSplineForSteps.AddPoint (actualTrafficVehiclePathPointList[i].transform.position, i == actualTrafficVehiclePathPointList.Count - 1);
 					}
 				}
-				/* SECOND */
 				List<Vector3> actualPoints = new List<Vector3> ();
 
 				List<Vector3> addedVector3XYZIntList = new List<Vector3>();
@@ -205,7 +203,6 @@ namespace RALNEVAN.FTS
 				}
 			} else {
 				splineExtraSpeed = linkedPath.splineStepMultiplier / 40f;
-				/* THIRD */
 				if (path.closedPath) {
 					for (int i = 0; i < actualTrafficVehiclePathPointList.Count; i++) {
 						movementSpline.AddPoint (actualTrafficVehiclePathPointList[i].transform.position, false);
@@ -217,7 +214,6 @@ namespace RALNEVAN.FTS
 					}
 				}
 			}
-			/* FOURTH */
 			GameObject debugContainer = RALNEVAN.Basics.BasicFunctions.CreateContainerIfNotExists ("_DEBUG");
 			GameObject actualDebugContainer = RALNEVAN.Basics.BasicFunctions.CreateContainerIfNotExists (path.gameObject.name + "_debug");
 			actualDebugContainer.transform.parent = debugContainer.transform;
