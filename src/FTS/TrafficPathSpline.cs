@@ -89,19 +89,19 @@ namespace RALNEVAN.FTS
 			}
 				
 			// theIndex stays -1 if every entry is null, and the indexer then throws.
-			TrafficVehiclePathPoint aux = trafficVehiclePathPointList [theIndex];
+			TrafficVehiclePathPoint walkPoint = trafficVehiclePathPointList [theIndex];
 
 			// Follows LinkedNormalPathPoint links until a point already walked comes back, the
 			// start or a cycle's, or a link is missing.
 			while (true) {
-				actualTrafficVehiclePathPointList.Add (aux);
-				if (aux.LinkedNormalPathPoint) {
-					aux = aux.LinkedNormalPathPoint;
-					if (aux == trafficVehiclePathPointList [theIndex] || actualTrafficVehiclePathPointList.Contains (aux)) {
+				actualTrafficVehiclePathPointList.Add (walkPoint);
+				if (walkPoint.LinkedNormalPathPoint) {
+					walkPoint = walkPoint.LinkedNormalPathPoint;
+					if (walkPoint == trafficVehiclePathPointList [theIndex] || actualTrafficVehiclePathPointList.Contains (walkPoint)) {
 						break;
 					}
 				} else {
-					Debug.Log (linkedPath.name + " has some problem with the LinkedNormalPathPoint A for " + aux.name);
+					Debug.Log (linkedPath.name + " has some problem with the LinkedNormalPathPoint A for " + walkPoint.name);
 					break;
 				}
 			}

@@ -16,10 +16,10 @@ namespace RALNEVAN.OneClickWeaponCreator
 		{	
 			for(Transform c=t.transform; c!=null;c=c.parent)
 			{
-				MainCharacter aux=c.gameObject.GetComponent<MainCharacter>();
-				if(aux)
+				MainCharacter character=c.gameObject.GetComponent<MainCharacter>();
+				if(character)
 				{
-					return aux;		
+					return character;		
 				}
 			}
 			return null;
@@ -32,10 +32,10 @@ namespace RALNEVAN.OneClickWeaponCreator
 		{	
 			for(Transform c=t.transform; c!=null;c=c.parent)
 			{
-				GenericEnemyBase aux=c.gameObject.GetComponent<GenericEnemyBase>();
-				if(aux)
+				GenericEnemyBase enemyBase=c.gameObject.GetComponent<GenericEnemyBase>();
+				if(enemyBase)
 				{
-					return aux;		
+					return enemyBase;		
 				}
 			}
 			return null;

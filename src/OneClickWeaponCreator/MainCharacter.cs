@@ -1771,11 +1771,11 @@ namespace RALNEVAN.OneClickWeaponCreator
 					HideWeapon();
 				}
 
-				string n = MAIN_CHARACTER_WEAPONS_ANIMATION_PREFIX+actualAnimationName+actionSufix;
+				string shootAnimationName = MAIN_CHARACTER_WEAPONS_ANIMATION_PREFIX+actualAnimationName+actionSufix;
 
 				// The bazooka shot lasts while its clip is playing, for at most 0.8 seconds. The
 				// missile leaves once, after 0.35 seconds, guarded by misilHasToBeShooted.
-				if ((GetMeshAnimationPlaying(n)) && (counterShootingBazooka <= 0.8f))
+				if ((GetMeshAnimationPlaying(shootAnimationName)) && (counterShootingBazooka <= 0.8f))
 				{
 					if (counterBeforeShotingMisil > 0.35f)
 					{
@@ -2032,7 +2032,7 @@ namespace RALNEVAN.OneClickWeaponCreator
 							break;
 						}
 						
-						Vector3 aux = MainSpineRotation;
+						Vector3 spineRotation = MainSpineRotation;
 						
 						float fix = spineFixForForward;
 						
@@ -2059,17 +2059,17 @@ namespace RALNEVAN.OneClickWeaponCreator
 						switch (MainSpineRotationType)
 						{
 						case cMainSpineRotationType.X:
-							aux.x+=fix;
+							spineRotation.x+=fix;
 							break;
 						case cMainSpineRotationType.Y:
-							aux.y+=fix;
+							spineRotation.y+=fix;
 							break;
 						case cMainSpineRotationType.Z:
-							aux.z+=fix;
+							spineRotation.z+=fix;
 							break;
 						}
 
-						MainSpine.Rotate(aux);
+						MainSpine.Rotate(spineRotation);
 					}
 				}
 			}
@@ -2171,11 +2171,11 @@ namespace RALNEVAN.OneClickWeaponCreator
 			}
 			
 			AnimatorStateInfo upPartState = thirdPersonAnimator.GetCurrentAnimatorStateInfo(UP_PART_LAYER);
-			bool b = true;
+			bool replayUpPart = true;
 			
-			// b is always true, so the upper layer is replayed every frame and the CrossFade
-			// branch is never taken.
-			if ((b || alwaysPlayAnimations) || (doingAnAttack) || (receivingShoot))
+			// replayUpPart is always true, so the upper layer is replayed every frame and the
+			// CrossFade branch is never taken.
+			if ((replayUpPart || alwaysPlayAnimations) || (doingAnAttack) || (receivingShoot))
 			{
 				// Attack and hit flags clear once the upper-layer clip is almost done (more than
 				// 99% through).

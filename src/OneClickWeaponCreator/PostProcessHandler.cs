@@ -40,21 +40,21 @@ namespace RALNEVAN.OneClickWeaponCreator
 
             // FindObjectOfType runs every frame; filters apply on the first frame a configuration
             // exists, and Blur follows pause from then on.
-            GenericSceneConfiguration aux = FindObjectOfType(typeof(GenericSceneConfiguration)) as GenericSceneConfiguration;
-            if (aux)
+            GenericSceneConfiguration sceneConfiguration = FindObjectOfType(typeof(GenericSceneConfiguration)) as GenericSceneConfiguration;
+            if (sceneConfiguration)
             {
 
                 if (loadConfiguredFilters)
                 {
                     loadConfiguredFilters = false;
-                    EnableFilterByName(aux.DOFEnabled, "DepthOfField");
-                    EnableFilterByName(aux.EdgeDetect, "EdgeDetection");
-                    EnableFilterByName(aux.SSAO, "ScreenSpaceAmbientOcclusion");
-                    EnableFilterByName(aux.SepiaTone, "SepiaTone");
-                    EnableFilterByName(aux.FastBloom, "BloomOptimized");
-                    EnableFilterByName(aux.NoiseAndGrain, "NoiseAndGrain");
+                    EnableFilterByName(sceneConfiguration.DOFEnabled, "DepthOfField");
+                    EnableFilterByName(sceneConfiguration.EdgeDetect, "EdgeDetection");
+                    EnableFilterByName(sceneConfiguration.SSAO, "ScreenSpaceAmbientOcclusion");
+                    EnableFilterByName(sceneConfiguration.SepiaTone, "SepiaTone");
+                    EnableFilterByName(sceneConfiguration.FastBloom, "BloomOptimized");
+                    EnableFilterByName(sceneConfiguration.NoiseAndGrain, "NoiseAndGrain");
                     // GrayScale
-                    EnableFilterByName(aux.GrayScale, "Grayscale");
+                    EnableFilterByName(sceneConfiguration.GrayScale, "Grayscale");
                     // Blur(it will be disabled)
                     EnableFilterByName(true, "Blur");
                 }
