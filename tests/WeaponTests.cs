@@ -57,18 +57,17 @@ public class WeaponTests
 	{
 		Start();
 		Run(40, "Action");
-		// Three shots: the first, from guard, leaves the recoil at rest, so the second comes as
-		// the shoot clip ends, the third paced by the shoot clip and the recoil; their hits came
-		// within the dummy's half second.
-		Assert.Equal(27, Hero.GetActualWeaponActualBullets());
+		// Two shots, the second paced by the shoot clip and the recoil; its hit came within the
+		// dummy's half second.
+		Assert.Equal(28, Hero.GetActualWeaponActualBullets());
 		Assert.Equal(90, Dummy.GetLife());
 		Assert.True(Under("_PARTICLES", "Blood(Clone)") > 0);
 		Run(20, "Action");
-		Assert.Equal(26, Hero.GetActualWeaponActualBullets());
+		Assert.Equal(27, Hero.GetActualWeaponActualBullets());
 		Assert.Equal(80, Dummy.GetLife());
 		Hero.transform.rotation = Quaternion.Euler(0, 10, 0);
 		Run(40, "Action");
-		Assert.Equal(24, Hero.GetActualWeaponActualBullets());
+		Assert.Equal(25, Hero.GetActualWeaponActualBullets());
 		Assert.Equal(2, Under("Wall", "BulletDecall"));
 		Assert.True(Under("_PARTICLES", "Spark(Clone)") > 0);
 		Assert.Equal(80, Dummy.GetLife());
@@ -115,10 +114,11 @@ public class WeaponTests
 		Start();
 		Press("ChangeWeapon");
 		Run(60);
-		Run(10, "Action");
+		// A short click, Action held three frames, fires a grenade.
+		Run(3, "Action");
 		Assert.Equal(2, Hero.GetActualWeaponActualBullets());
 		Assert.NotNull(GameObject.Find("Grenade"));
-		Run(60);
+		Run(67);
 		Assert.Null(GameObject.Find("Grenade"));
 		Assert.NotNull(GameObject.Find("Explosion(Clone)"));
 		Assert.Equal(60, Dummy.GetLife());

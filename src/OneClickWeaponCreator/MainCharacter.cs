@@ -1579,6 +1579,10 @@ namespace RALNEVAN.OneClickWeaponCreator
 
 			case WeaponState.RifleShoot:
 
+				// The guard clip, left playing on guard, stops here so the shots below do not wait
+				// for it.
+				if (meshAnimation) meshAnimation.Stop("Weapon_RifleGuard");
+
 				shootSpeed = GetShootSpeed();
 
 				actualAnimationName = RIFLE_NAME;
